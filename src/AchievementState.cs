@@ -353,7 +353,7 @@ public class AchievementState
 		List<string> words_list = new List<string>();
 		foreach (DictionaryManager.SingleWord singleWord in dictionary_entry.words)
 		{
-			if(singleWord.classification == DictionaryManager.WordClassification.Target)
+			if(singleWord.classification == DictionaryManager.WordClassification.Normal)
 			{
 				if (singleWord.spell_count > 0)
 				{
@@ -390,7 +390,7 @@ public class AchievementState
 		List<string> words_list = new List<string>();
 		foreach (DictionaryManager.SingleWord singleWord in dictionary_words)
 		{
-			if( (singleWord.classification == DictionaryManager.WordClassification.Target) || (singleWord.classification == DictionaryManager.WordClassification.Hidden && is_edgy) )
+			if( (singleWord.classification == DictionaryManager.WordClassification.Normal) || (singleWord.classification == DictionaryManager.WordClassification.Hidden && is_edgy) )
 			{
 				if (singleWord.spell_count > 0)
 				{

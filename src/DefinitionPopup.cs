@@ -75,7 +75,7 @@ public class DefinitionPopup : UISceneBase
                 continue;
             }
 
-            if (i.classification != DictionaryManager.WordClassification.WORD)
+            if (i.classification != DictionaryManager.WordClassification.Normal)
             {
                 continue;
             }
@@ -153,7 +153,7 @@ public class DefinitionPopup : UISceneBase
                 continue;
             }
 
-            if (word.classification != DictionaryManager.WordClassification.WORD)
+            if (word.classification != DictionaryManager.WordClassification.Normal)
             {
                 continue;
             }

@@ -87,7 +87,7 @@ public class DictionaryScreen : UISceneBase
 		{
 			foreach (DictionaryManager.SingleWord word in entry.words)
 			{
-				if (word.classification == WordClassification.Normal)
+				if (word.classification == DictionaryManager.WordClassification.Normal)
 				{
 					sorted_dictionary.Add(new SortedDictionaryEntry(entry, word));
 				}

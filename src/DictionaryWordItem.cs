@@ -68,7 +68,7 @@ public class DictionaryWordItem : MonoBehaviour
 			// Include original word
 			foreach (DictionaryManager.SingleWord item in current_entry.words)
 			{
-				if (item.classification != WordClassification.Normal)
+				if (item.classification != DictionaryManager.WordClassification.Normal)
 				{
 					continue;
 				}

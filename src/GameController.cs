@@ -402,7 +402,7 @@ public class GameController : Singleton<GameController>
     public void StartGame()
     {
         Log.Debug("GameController.StartGame");
-        if (game_mode == GameDefines.EGameMode.Undefined)
+        if (game_mode == GameDefines.EGameMode.NotSet)
         {
             Log.Debug("GameController.StartGame - Game not set up, defaulting to 'normal'");
             SetupGame(GameDefines.EGameMode.Normal);

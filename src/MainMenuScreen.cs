@@ -12,7 +12,7 @@ using MelriLor.Social;
 
 using MelriLor.CrossPromo;
 
-using GameDefines;
+using static GameDefines;
 
 public class MainMenuScreen : UISceneBase
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameDefines;
+using static GameDefines;
 using MelriLor.PCubed;
 
 [RequireComponent(typeof(PCubedManager))]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using MiniJSON;
 using MelriLor.Core;
 
 public class StatisticsScreen : UISceneBase

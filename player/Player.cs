@@ -1,0 +1,230 @@
+// The start: runs the typed commands on the scene (call, wait, key, touch, release, show, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace FourLetters.Player
+{
+	public class Player
+	{
+		readonly TextWriter output;
+
+		public Player(TextWriter output)
+		{
+			this.output = output;
+		}
+
+		// Runs one command line; returns false on quit. An error prints one line and the player goes on.
+		public bool Run(string line)
+		{
+			string[] words = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+			try
+			{
+				switch (words.Length > 0 ? words[0] : string.Empty)
+				{
+					case "":
+						break;
+					case "quit":
+						return false;
+					case "call":
+						Call(Find(Word(words, 1)), Word(words, 2), words.Length > 3 ? words[3].Trim() : null);
+						break;
+					case "wait":
+						int frames = (int)Math.Ceiling(ParseFloat(Word(words, 1)) / AnimationEvents.FrameTime - 0.001f);
+						for (int i = 0; i < frames; ++i)
+						{
+							Step();
+						}
+						break;
+					case "key":
+						Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Word(words, 1), true));
+						Step();
+						break;
+					case "touch":
+						Input.SetTouch(new Vector2(ParseFloat(Word(words, 1)), ParseFloat(Word(words, 2))));
+						break;
+					case "release":
+						Input.ReleaseTouch();
+						break;
+					case "show":
+						GameObject shown = Find(Word(words, 1));
+						if (shown.activeInHierarchy)
+						{
+							Show(shown.transform, ".");
+						}
+						break;
+					default:
+						throw new ArgumentException("unknown command " + words[0]);
+				}
+			}
+			catch (TargetInvocationException e)
+			{
+				Exception error = e.InnerException;
+				output.WriteLine("error: {0} in {1}.{2}: {3}", error.GetType().Name, error.TargetSite?.DeclaringType?.Name, error.TargetSite?.Name, error.Message);
+			}
+			catch (Exception e)
+			{
+				output.WriteLine("error: " + e.Message);
+			}
+			return true;
+		}
+
+		// One frame: the engine's step, then the animation events due.
+		internal void Step()
+		{
+			Engine.Step(AnimationEvents.FrameTime);
+			foreach (Action animation_event in AnimationEvents.NextFrameEvents())
+			{
+				animation_event();
+			}
+		}
+
+		static string Word(string[] words, int index)
+		{
+			if (index >= words.Length)
+			{
+				throw new ArgumentException("missing argument to " + words[0]);
+			}
+			return words[index];
+		}
+
+		static float ParseFloat(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		// An object by its path under UI, else under a root object; missing objects are not created.
+		static GameObject Find(string path)
+		{
+			string[] names = path.Trim('/').Split('/');
+			GameObject found = Walk(GameObject.Find("/UI"), names, 0);
+			if (found == null)
+			{
+				found = Walk(GameObject.Find("/" + names[0]), names, 1);
+			}
+			if (found == null)
+			{
+				throw new ArgumentException("no object " + path);
+			}
+			return found;
+		}
+
+		static GameObject Walk(GameObject node, string[] names, int first)
+		{
+			for (int i = first; i < names.Length && node != null; ++i)
+			{
+				GameObject next = null;
+				for (int c = 0; c < node.transform.childCount && next == null; ++c)
+				{
+					if (node.transform.GetChild(c).name == names[i])
+					{
+						next = node.transform.GetChild(c).gameObject;
+					}
+				}
+				node = next;
+			}
+			return node;
+		}
+
+		// What a button's SendMessage does: the method on every script of the object, with the argument converted.
+		static void Call(GameObject target, string method_name, string argument)
+		{
+			bool called = false;
+			foreach (Component component in target.GetComponents<Component>())
+			{
+				MethodInfo method = component is MonoBehaviour ? FindMethod(component.GetType(), method_name, argument != null) : null;
+				if (method == null)
+				{
+					continue;
+				}
+				ParameterInfo[] parameters = method.GetParameters();
+				if (parameters.Length != (argument != null ? 1 : 0))
+				{
+					throw new ArgumentException(method_name + (argument != null ? " takes no argument" : " needs an argument (" + parameters[0].ParameterType.Name + ")"));
+				}
+				object[] values = argument != null ? new[] { Convert(argument, parameters[0].ParameterType) } : null;
+				called = true;
+				method.Invoke(component, values);
+			}
+			if (!called)
+			{
+				throw new ArgumentException("no method " + method_name + " on " + target.name);
+			}
+		}
+
+		// The most-derived method of that name with no parameter or one, the one that fits the argument first.
+		static MethodInfo FindMethod(Type type, string name, bool with_value)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				MethodInfo found = null;
+				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					int count = method.Name == name ? method.GetParameters().Length : 2;
+					if (count < 2 && (found == null || count == (with_value ? 1 : 0)))
+					{
+						found = method;
+					}
+				}
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		static object Convert(string text, Type type)
+		{
+			if (type == typeof(string))
+			{
+				return text;
+			}
+			if (type == typeof(int))
+			{
+				return int.Parse(text, CultureInfo.InvariantCulture);
+			}
+			if (type == typeof(float))
+			{
+				return ParseFloat(text);
+			}
+			if (type == typeof(bool))
+			{
+				return bool.Parse(text);
+			}
+			if (type == typeof(char) && text.Length == 1)
+			{
+				return text[0];
+			}
+			if (type.IsEnum)
+			{
+				return Enum.Parse(type, text, true);
+			}
+			throw new ArgumentException("bad argument " + text + " for " + type.Name);
+		}
+
+		// The screen as the player reads it: each active, non-empty Text under the object, in hierarchy order.
+		void Show(Transform node, string path)
+		{
+			foreach (Component component in node.gameObject.GetComponents<Component>())
+			{
+				if (component is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
+				{
+					output.WriteLine("{0}: {1}", path, text.text.Replace("\n", "\\n"));
+				}
+			}
+			for (int i = 0; i < node.childCount; ++i)
+			{
+				Transform child = node.GetChild(i);
+				if (child.gameObject.activeSelf)
+				{
+					Show(child, path == "." ? child.name : path + "/" + child.name);
+				}
+			}
+		}
+	}
+}

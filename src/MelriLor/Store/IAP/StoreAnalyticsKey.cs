@@ -1,0 +1,8 @@
+namespace MelriLor.Store.IAP
+{
+	public enum StoreAnalyticsKey
+	{
+		Receipt,
+		Signature
+	}
+}

@@ -1,0 +1,7 @@
+public class PushNotificationUpsellScreen : UISceneBase
+{
+	public void OnScreenEntry()
+	{
+		UpsellManager.Instance.SetPushNotificationsLater();
+	}
+}

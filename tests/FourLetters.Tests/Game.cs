@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.IO;
+using FourLetters.Player;
+using UnityEngine;
+using Xunit;
+
+namespace FourLetters.Tests
+{
+	// The app as the player starts it: the scene it builds, driven by its commands. A command that prints an
+	// error, or a script that logs one (exceptions included), fails the test.
+	public class Game
+	{
+		readonly StringWriter output = new StringWriter();
+		readonly FourLetters.Player.Player player;
+
+		public string DataFolder { get; private set; }
+
+		public Game(string data_folder = null)
+		{
+			DataFolder = data_folder ?? App.NewDataFolder();
+			Application.persistentDataPath = DataFolder;
+			Application.temporaryCachePath = Directory.CreateDirectory(Path.Combine(DataFolder, "cache")).FullName;
+			SceneBuilder.Build();
+			player = new FourLetters.Player.Player(output);
+		}
+
+		// Runs the commands and returns what they printed.
+		public string Run(params string[] lines)
+		{
+			int start = output.GetStringBuilder().Length;
+			foreach (string line in lines)
+			{
+				player.Run(line);
+			}
+			string printed = output.ToString().Substring(start);
+			Assert.DoesNotContain("error:", printed);
+			Assert.Empty(UnityEngine.Debug.Errors);
+			return printed;
+		}
+
+		public string Show(string path)
+		{
+			return Run("show " + path);
+		}
+
+		// The first word of the letters in play.
+		public string Answer
+		{
+			get { return GameController.Instance.GetLastEntry().words[0].letters; }
+		}
+
+		// Taps the cross letters that spell the word, as the player's finger would.
+		public string Spell(string word)
+		{
+			char[] letters = GameController.Instance.GetLastEntryLetterOrder();
+			bool[] tapped = new bool[letters.Length];
+			List<string> taps = new List<string>();
+			foreach (char letter in word)
+			{
+				int index = 0;
+				while (letters[index] != letter || tapped[index])
+				{
+					++index;
+				}
+				tapped[index] = true;
+				taps.Add("call Menu/Game OnButtonPress_CrossLetter " + index);
+			}
+			return Run(taps.ToArray());
+		}
+
+		// Boots a fresh profile and plays the tutorial's word; the timed game goes on.
+		public void PlayTutorial()
+		{
+			Run("wait 2");
+			Spell("PLAY");
+			Run("wait 1");
+		}
+
+		// Ends the game in play (the debug Return key) and waits for the game over screen.
+		public void EndGame()
+		{
+			Run("key Return", "wait 4");
+		}
+	}
+}
