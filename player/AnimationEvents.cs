@@ -71,6 +71,7 @@ namespace FourLetters.Player
 		static GameObject ui;
 		static GameObject menu;
 		static int frame;
+		static int bonus_shows;
 		static readonly List<Scheduled> pending = new List<Scheduled>();
 		// The main flow's screens, the current one last ("Game" and "GameOver" are the instantiated screens).
 		static readonly List<string> stack = new List<string>();
@@ -139,6 +140,11 @@ namespace FourLetters.Player
 			else if (parent != null && (parent.name == "CrossLetters" || parent.name == "Word") && target.name.StartsWith("Letter"))
 			{
 				LetterTrigger(target, parent.name == "Word", trigger);
+			}
+			else if (target.name == "Dictionary" && parent == menu.transform && (trigger == "to_filter" || trigger == "to_idle"))
+			{
+				// The letter filter popup shows only in its state.
+				Child(target, "FilterPopup").SetActive(trigger == "to_filter");
 			}
 			else if (target.name == "Ticker" && parent != null && parent.name == "GameOver" && trigger == "achievement")
 			{
@@ -313,7 +319,8 @@ namespace FourLetters.Player
 					// The speed bonus callout shows for a second.
 					GameObject bonus = Child(Child(screen, "Word"), "Bonus");
 					bonus.SetActive(true);
-					Later(30, () => bonus.SetActive(false));
+					int shown = ++bonus_shows;
+					Later(30, () => { if (shown == bonus_shows) bonus.SetActive(false); });
 					break;
 			}
 		}

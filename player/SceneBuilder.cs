@@ -151,6 +151,7 @@ namespace FourLetters.Player
 			DictionaryScreen dictionary = (DictionaryScreen)screens["Dictionary"];
 			dictionary.prefab_dictionaryEntry = Template("DictionaryWordItem", typeof(DictionaryWordItem));
 			dictionary.prefab_filterEntry = Template("DictionaryFilterItem", typeof(DictionaryFilterItem));
+			dictionary.transform.Find("FilterPopup").gameObject.SetActive(false);
 
 			((DefinitionPopup)screens["DefinitionPopup"]).prefab_definitionWordItem = Template("DefinitionWordItem", typeof(DefinitionWordItem));
 

@@ -72,6 +72,13 @@ public class GameStatsRecorder : Singleton<GameStatsRecorder>
 		Save(ProfileKey_LastGame, record);
 	}
 
+	// No last or best game any more (ProfileManager.ResetProfile).
+	public void Reset()
+	{
+		KeyValueStorage.SetValue(ProfileKey_LastGame, string.Empty);
+		KeyValueStorage.SetValue(ProfileKey_BestGame, string.Empty);
+	}
+
 	public GameStatRecord GetLastGameStats()
 	{
 		return Load(ProfileKey_LastGame);

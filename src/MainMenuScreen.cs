@@ -374,7 +374,7 @@ public class MainMenuScreen : UISceneBase
 		else
 		{
 			last_entry = System.Math.Min(leaderboard_result.Scores.Count - 1, player_index + 1);
-			first_entry = System.Math.Max(1, last_entry - 20);
+			first_entry = System.Math.Max(1, last_entry - 19);
 			last_entry = System.Math.Min(first_entry + 19, leaderboard_result.Scores.Count - 1);
 		}
 

@@ -15,6 +15,11 @@ public class ProfileManager : Singleton<ProfileManager>
 	const string ProfileKey_MusicDisabled = "pf:music_disabled";
 	const string ProfileKey_KiipDisabled = "pf:kiip_disabled";
 	const string ProfileKey_AdvertsDisabled = "pf:adverts_disabled";
+	const string ProfileKey_LastInterstitialTime = "pf:last_interstitial_time";
+
+	// Play time between interstitial adverts, in seconds; the first comes after that much play (as UpsellManager
+	// spaces its upsells).
+	const float PlayTimeBetweenInterstitialAdverts = 120.0f;
 
 	public event Action<bool> EventLoginStateChanged;
 	public event Action EventLoginFailed;
@@ -28,6 +33,11 @@ public class ProfileManager : Singleton<ProfileManager>
 
 	// True when the last Facebook sign-in failed.
 	public bool AuthFailed { get; private set; }
+
+	void Start()
+	{
+		AdManager.Instance.EventInterstitialAdvertFinished += OnInterstitialAdvertFinished;
+	}
 
 	void Update()
 	{
@@ -75,8 +85,8 @@ public class ProfileManager : Singleton<ProfileManager>
 		KeyValueStorage.Flush();
 	}
 
-	// Back to a new player: flags, overall stats, the last game's record, dictionary progress and achievements
-	// (then unlocked again from scratch).
+	// Back to a new player: flags, overall stats, the game records, the watch's stats, dictionary progress and
+	// achievements (then unlocked again from scratch).
 	public void ResetProfile()
 	{
 		nuf_complete = sfx_disabled = music_disabled = kiip_disabled = adverts_disabled = false;
@@ -85,6 +95,8 @@ public class ProfileManager : Singleton<ProfileManager>
 
 		OverallStatsTracker.Instance.Reset();
 		GameStatsTracker.Instance.Reset();
+		Singleton<GameStatsRecorder>.Instance.Reset();
+		Singleton<WatchStatsTracker>.Instance.Reset();
 
 		foreach (DictionaryManager.DictionaryEntry entry in DictionaryManager.Instance.Dictionary)
 		{
@@ -131,14 +143,28 @@ public class ProfileManager : Singleton<ProfileManager>
 
 	public bool ShouldShowInterstitialAdvert()
 	{
-		return !adverts_disabled && nuf_complete;
+		return nuf_complete && ShouldCacheInterstitialAdvertWithinTime(0);
 	}
 
-	// Whether an interstitial could be shown within that many seconds (at the end of a game starting now):
-	// adverts are on; the tutorial may be finished during the game.
+	// Whether an interstitial is due within that many seconds of play: adverts are on and the play time since the
+	// last one will have reached the spacing (always, in a debug build with UpsellManager.DebugAlwaysShowInterstitial).
 	public bool ShouldCacheInterstitialAdvertWithinTime(int seconds)
 	{
-		return !adverts_disabled;
+		if (adverts_disabled)
+		{
+			return false;
+		}
+		if (Debug.isDebugBuild && Singleton<UpsellManager>.Instance.DebugAlwaysShowInterstitial)
+		{
+			return true;
+		}
+		float last_time = (float)KeyValueStorage.GetValue(ProfileKey_LastInterstitialTime, 0.0f);
+		return OverallStatsTracker.Instance.StatPlayTime + seconds - last_time >= PlayTimeBetweenInterstitialAdverts;
+	}
+
+	void OnInterstitialAdvertFinished()
+	{
+		KeyValueStorage.SetValue(ProfileKey_LastInterstitialTime, OverallStatsTracker.Instance.StatPlayTime);
 	}
 
 	public bool ShouldShowKiip()

@@ -79,6 +79,20 @@ public class WatchStatsTracker : Singleton<WatchStatsTracker>
 		return num_games > 0 ? (float)score_sum / (float)num_games : 0.0f;
 	}
 
+	// No watch games any more (ProfileManager.ResetProfile).
+	public void Reset()
+	{
+		foreach (string key in new string[] { ProfileKey_HighScore, ProfileKey_GameCount, ProfileKey_TotalPoints, ProfileKey_BestSpeedBonusCombo, ProfileKey_TotalWordsMadeCount })
+		{
+			KeyValueStorage.SetValue(key, 0);
+		}
+		KeyValueStorage.SetValue(ProfileKey_PlayTime, 0.0f);
+		for (int i = 0; i < NumRollingAverageGames; ++i)
+		{
+			KeyValueStorage.SetValue(ProfileKey_RollingAverageScore + i.ToString(), -1);
+		}
+	}
+
 	public bool ShouldShowWatchStats()
 	{
 		return StatGameCount > 0;

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using FourLetters.Player;
+using MelriLor.PCubed;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +82,29 @@ namespace FourLetters.Tests
 		public void EndGame()
 		{
 			Run("key Return", "wait 4");
+		}
+
+		// The Play button of the main menu.
+		public void StartGame()
+		{
+			Run("call Menu/MainMenu OnButtonPress_GameStart", "call Menu/MainMenu SetMainFlowTrigger mainMenu_to_game", "wait 3");
+		}
+
+		public static GameObject Ui(string path)
+		{
+			return GameObject.Find("UI").transform.Find(path).gameObject;
+		}
+
+		// Serves a copy of the game server stand-in's data file, in the folder, with these remote config values.
+		public static void ServeConfig(string folder, params string[] keys_and_values)
+		{
+			string json = File.ReadAllText(PCubedManager.DataFile);
+			for (int i = 0; i < keys_and_values.Length; i += 2)
+			{
+				json = Regex.Replace(json, "\"" + keys_and_values[i] + "\": [0-9.]+", "\"" + keys_and_values[i] + "\": " + keys_and_values[i + 1]);
+			}
+			PCubedManager.DataFile = Path.Combine(folder, "server.json");
+			File.WriteAllText(PCubedManager.DataFile, json);
 		}
 	}
 }

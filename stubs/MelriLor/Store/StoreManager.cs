@@ -1,5 +1,6 @@
 // Stand-in for the SDK's store (MelriLor.Store.StoreManager) over Google Play billing (GoogleIAB): products come from the
-// catalogue file <output>/StandIns/catalogue.json; purchases fail unpaid unless billing pays; answers come on a later frame.
+// catalogue file <output>/StandIns/catalogue.json; purchases fail unpaid unless billing pays, and fail for a product owned
+// and not consumed; answers come on a later frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,11 +57,11 @@ namespace MelriLor.Store
 		{
 			StandInRunner.Later(() =>
 			{
-				if (!GoogleIAB.pays)
+				if (!GoogleIAB.pays || purchases.Contains(productId))
 				{
 					if (PurchaseFailed != null)
 					{
-						PurchaseFailed("Billing declined the payment for " + productId);
+						PurchaseFailed(GoogleIAB.pays ? productId + " is already owned" : "Billing declined the payment for " + productId);
 					}
 					return;
 				}
