@@ -76,8 +76,6 @@ namespace FourLetters.Player
 		// The main flow's screens, the current one last ("Game" and "GameOver" are the instantiated screens).
 		static readonly List<string> stack = new List<string>();
 
-		internal const float FrameTime = 1f / 30f;
-
 		internal static void Attach(GameObject ui_root)
 		{
 			ui = ui_root;
@@ -87,7 +85,7 @@ namespace FourLetters.Player
 			Send(ui, "OnAnimEvent_BootStart", 1);
 		}
 
-		// Advances the player's frame count and returns the events due on this frame.
+		// Advances the player's frame count and returns the events due on this frame, then the top panel's sync.
 		internal static List<Action> NextFrameEvents()
 		{
 			++frame;
@@ -275,14 +273,15 @@ namespace FourLetters.Player
 			{
 				return;
 			}
-			GameObject node = screen != null ? Child(menu, screen) : null;
+			GameObject node = Child(menu, screen);
 			if (node != null)
 			{
 				node.SetActive(active);
 			}
 		}
 
-		static GameObject Child(GameObject parent, string name)
+		// A child by its name, or null (Transform.Find would create a missing one).
+		internal static GameObject Child(GameObject parent, string name)
 		{
 			for (int i = 0; i < parent.transform.childCount; ++i)
 			{
@@ -325,7 +324,7 @@ namespace FourLetters.Player
 			}
 		}
 
-		// A letter's animation shows its filled (word) or selected (cross) face, and the previous letter only while it changes.
+		// A letter's animation ends on its filled (word) or selected (cross) face; the previous letter shows only during a change, so it ends hidden.
 		static void LetterTrigger(GameObject letter, bool word_letter, string trigger)
 		{
 			GameObject face = Child(letter, word_letter ? "Filled" : "Idle");

@@ -1,6 +1,5 @@
 // The start: runs the typed commands on the scene (call, wait, key, touch, release, show, quit).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -11,6 +10,9 @@ namespace FourLetters.Player
 {
 	public class Player
 	{
+		// One frame: the player runs 30 frames a second.
+		const float FrameTime = 1f / 30f;
+
 		readonly TextWriter output;
 
 		public Player(TextWriter output)
@@ -34,7 +36,7 @@ namespace FourLetters.Player
 						Call(Find(Word(words, 1)), Word(words, 2), words.Length > 3 ? words[3].Trim() : null);
 						break;
 					case "wait":
-						int frames = (int)Math.Ceiling(ParseFloat(Word(words, 1)) / AnimationEvents.FrameTime - 0.001f);
+						int frames = (int)Math.Ceiling(ParseFloat(Word(words, 1)) / FrameTime - 0.001f);
 						for (int i = 0; i < frames; ++i)
 						{
 							Step();
@@ -76,7 +78,7 @@ namespace FourLetters.Player
 		// One frame: the engine's step, then the animation events due.
 		internal void Step()
 		{
-			Engine.Step(AnimationEvents.FrameTime);
+			Engine.Step(FrameTime);
 			foreach (Action animation_event in AnimationEvents.NextFrameEvents())
 			{
 				animation_event();
@@ -117,15 +119,7 @@ namespace FourLetters.Player
 		{
 			for (int i = first; i < names.Length && node != null; ++i)
 			{
-				GameObject next = null;
-				for (int c = 0; c < node.transform.childCount && next == null; ++c)
-				{
-					if (node.transform.GetChild(c).name == names[i])
-					{
-						next = node.transform.GetChild(c).gameObject;
-					}
-				}
-				node = next;
+				node = AnimationEvents.Child(node, names[i]);
 			}
 			return node;
 		}
@@ -134,9 +128,9 @@ namespace FourLetters.Player
 		static void Call(GameObject target, string method_name, string argument)
 		{
 			bool called = false;
-			foreach (Component component in target.GetComponents<Component>())
+			foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
 			{
-				MethodInfo method = component is MonoBehaviour ? FindMethod(component.GetType(), method_name, argument != null) : null;
+				MethodInfo method = FindMethod(component.GetType(), method_name, argument != null);
 				if (method == null)
 				{
 					continue;
@@ -210,9 +204,9 @@ namespace FourLetters.Player
 		// The screen as the player reads it: each active, non-empty Text under the object, in hierarchy order.
 		void Show(Transform node, string path)
 		{
-			foreach (Component component in node.gameObject.GetComponents<Component>())
+			foreach (Text text in node.gameObject.GetComponents<Text>())
 			{
-				if (component is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
+				if (text.enabled && !string.IsNullOrEmpty(text.text))
 				{
 					output.WriteLine("{0}: {1}", path, text.text.Replace("\n", "\\n"));
 				}

@@ -9,10 +9,6 @@ namespace FourLetters.Player
 {
 	public static class SceneBuilder
 	{
-		static readonly string[] screens_with_back = { "Settings", "Dictionary", "DefinitionPopup", "Achievements", "Statistics",
-			"SocialShare", "Credits", "Debug", "DisableAdvertsUpsell", "DisableAdvertsPopup", "RateGameUpsell",
-			"FacebookConnectUpsell", "PushNotificationUpsell" };
-
 		static GameObject prefabs;
 		static Dictionary<string, UISceneBase> screens = new Dictionary<string, UISceneBase>();
 
@@ -26,7 +22,7 @@ namespace FourLetters.Player
 			List<GameObject> roots = new List<GameObject>();
 
 			GameObject ui = Root("UI", roots);
-			UIController ui_controller = ui.AddComponent<UIController>();
+			ui.AddComponent<UIController>();
 			ui.AddComponent<Animator>();
 			Child(ui, "Background").AddComponent<BackgroundScript>();
 			GameObject menu = Child(ui, "Menu");
@@ -48,9 +44,13 @@ namespace FourLetters.Player
 			Child(ui, "Banner");
 			Child(ui, "InputShield").SetActive(false);
 
-			foreach (string name in screens_with_back)
+			// Every screen but the main menu (whose back key opens the quit popup) has a back button.
+			foreach (UISceneBase screen in screens.Values)
 			{
-				AddBackButton(screens[name], ui_controller);
+				if (!(screen is MainMenuScreen))
+				{
+					AddBackButton(screen);
+				}
 			}
 
 			SetScreenFields();
@@ -131,14 +131,14 @@ namespace FourLetters.Player
 		}
 
 		// The Android back key presses this button (UISceneBase.HandleBackButton).
-		static void AddBackButton(UISceneBase scene, UIController ui_controller)
+		static void AddBackButton(UISceneBase scene)
 		{
 			GameObject back = Child(scene.gameObject, "BackButton");
 			back.tag = "Common Back";
 			back.AddComponent<Button>().onClick.AddListener(() =>
 			{
 				scene.PlayAudio_BackClick();
-				ui_controller.SetMainFlowTrigger("common_back");
+				scene.SetMainFlowTrigger("common_back");
 			});
 		}
 
@@ -173,7 +173,6 @@ namespace FourLetters.Player
 			SetField(social_share, "m_screenShotZone", zone);
 
 			CreditsScreen credits_screen = (CreditsScreen)screens["Credits"];
-			GameObject credits = credits_screen.gameObject;
 			SetField(credits_screen, "m_titleElement", Template("CreditsTitle"));
 			SetField(credits_screen, "m_entryElement", Template("CreditsEntry"));
 			SetField(credits_screen, "m_spaceElement", Template("CreditsSpace"));
@@ -181,10 +180,10 @@ namespace FourLetters.Player
 			SetField(credits_screen, "m_endElement", Template("CreditsEnd"));
 			SetField(credits_screen, "m_copyrightElement", Template("CreditsCopyright"));
 			SetField(credits_screen, "m_creditsAsset", Resources.Load("credits") as TextAsset);
-			RectTransform content = credits.transform.Find("ScrollRect/Content").GetComponent<RectTransform>();
+			RectTransform content = credits_screen.transform.Find("ScrollRect/Content").GetComponent<RectTransform>();
 			content.sizeDelta = new Vector2(720, 2000);
 			SetField(credits_screen, "m_creditsEntryParent", content);
-			GameObject footer = credits.transform.Find("Footer").gameObject;
+			GameObject footer = credits_screen.transform.Find("Footer").gameObject;
 			footer.transform.Find("Text").GetComponent<UILocalise>().Key = "ID_CREDITS_USER_ID";
 			SetField(credits_screen, "m_pCubedFooter", footer);
 		}
@@ -208,18 +207,13 @@ namespace FourLetters.Player
 			}
 		}
 
+		// The device is a standard one (PerformanceTuning.GetCurrentDeviceSpec), run at the player's 30 frames a second.
 		static void SetPerformanceMappings(PerformanceTuning tuning)
 		{
-			PerformanceTuning.DeviceSpec[] specs = { PerformanceTuning.DeviceSpec.Low, PerformanceTuning.DeviceSpec.Standard, PerformanceTuning.DeviceSpec.High };
-			int[] frame_rates = { 30, 30, 60 };
-			PerformanceTuning.SpecPerformanceMapping[] mappings = new PerformanceTuning.SpecPerformanceMapping[specs.Length];
-			for (int i = 0; i < specs.Length; ++i)
-			{
-				mappings[i] = new PerformanceTuning.SpecPerformanceMapping();
-				mappings[i].DeviceSpec = specs[i];
-				mappings[i].Settings.FrameRate = frame_rates[i];
-			}
-			SetField(tuning, "m_performanceMappings", mappings);
+			PerformanceTuning.SpecPerformanceMapping standard = new PerformanceTuning.SpecPerformanceMapping();
+			standard.DeviceSpec = PerformanceTuning.DeviceSpec.Standard;
+			standard.Settings.FrameRate = 30;
+			SetField(tuning, "m_performanceMappings", new[] { standard });
 		}
 
 		// The brand campaign's upsell popup, hidden until the campaign launches it.

@@ -85,11 +85,12 @@ public class ProfileManager : Singleton<ProfileManager>
 		KeyValueStorage.Flush();
 	}
 
-	// Back to a new player: flags, overall stats, the game records, the watch's stats, dictionary progress and
-	// achievements (then unlocked again from scratch).
+	// Back to a new player: flags, the last interstitial's play time, overall stats, the game records, the watch's
+	// stats, dictionary progress and achievements (then unlocked again from scratch).
 	public void ResetProfile()
 	{
 		nuf_complete = sfx_disabled = music_disabled = kiip_disabled = adverts_disabled = false;
+		KeyValueStorage.SetValue(ProfileKey_LastInterstitialTime, 0.0f);
 		AudioController.Instance.SetSfxEnabled(true);
 		AudioController.Instance.SetMusicEnabled(true);
 

@@ -5,15 +5,10 @@ using Data;
 // Writes the translated, formatted text of its key into the Text on its object, and again when the language changes.
 public class UILocalise : MonoBehaviour
 {
-	private string key;
 	private object[] args;
 	private string localised_language;
 
-	public string Key
-	{
-		get { return key; }
-		set { key = value; }
-	}
+	public string Key { get; set; }
 
 	public void SetKey(string new_key)
 	{
@@ -22,7 +17,7 @@ public class UILocalise : MonoBehaviour
 
 	public void SetKeyWithArgs(string new_key, params object[] new_args)
 	{
-		key = new_key;
+		Key = new_key;
 		args = new_args;
 		OnLocalize();
 	}
@@ -30,7 +25,7 @@ public class UILocalise : MonoBehaviour
 	public void OnLocalize()
 	{
 		StringTableData string_table = Database.Instance.GetData<StringTableData>();
-		string text = string_table.Translate(key);
+		string text = string_table.Translate(Key);
 		if (text != null && args != null && args.Length > 0)
 		{
 			text = string.Format(text, args);
@@ -41,7 +36,7 @@ public class UILocalise : MonoBehaviour
 
 	void Update()
 	{
-		if (key != null && localised_language != Database.Instance.GetData<StringTableData>().GetCurrentLanguage())
+		if (Key != null && localised_language != Database.Instance.GetData<StringTableData>().GetCurrentLanguage())
 		{
 			OnLocalize();
 		}

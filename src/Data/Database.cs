@@ -2,29 +2,13 @@ namespace Data
 {
 	public class Database
 	{
-		private static Database instance;
+		public static Database Instance { get; } = new Database();
 
-		private StringTableData string_table_data;
-
-		public static Database Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new Database();
-				}
-				return instance;
-			}
-		}
+		private readonly StringTableData string_table_data = new StringTableData();
 
 		// The only data the game asks for is the string table.
 		public T GetData<T>() where T : class
 		{
-			if (string_table_data == null)
-			{
-				string_table_data = new StringTableData();
-			}
 			return string_table_data as T;
 		}
 	}

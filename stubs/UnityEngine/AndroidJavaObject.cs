@@ -79,11 +79,4 @@ namespace UnityEngine
 			return class_name == "android.net.Uri" ? (string)args[0] : class_name;
 		}
 	}
-
-	public class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className)
-		{
-		}
-	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps parameters and the current state name, raises TriggerSet; animates nothing.
+// Stand-in for Unity's Animator: keeps its parameters and current state name, raises TriggerSet; animates nothing.
 using System;
 using System.Collections.Generic;
 
@@ -28,7 +28,7 @@ namespace UnityEngine
 			triggers.Remove(name);
 		}
 
-		// Stand-in only.
+		// Stand-in only: whether the trigger is set and not reset since.
 		public bool IsTriggerSet(string name)
 		{
 			return triggers.Contains(name);
@@ -57,6 +57,11 @@ namespace UnityEngine
 		public void SetFloat(string name, float value)
 		{
 			floats[name] = value;
+		}
+
+		public float GetFloat(string name)
+		{
+			return floats.TryGetValue(name, out float value) ? value : 0.0f;
 		}
 
 		public void CrossFade(string stateName, float normalizedTransitionDuration)

@@ -31,17 +31,15 @@ namespace UnityEngine
 			get { return "1.0.0"; }
 		}
 
-		public static string productName
-		{
-			get { return "Four Letters"; }
-		}
-
 		public static SystemLanguage systemLanguage
 		{
 			get { return SystemLanguage.English; }
 		}
 
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
 
 		public static int targetFrameRate { get; set; } = -1;
 

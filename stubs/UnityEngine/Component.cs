@@ -19,8 +19,7 @@ namespace UnityEngine
 
 		public override string name
 		{
-			get { return game_object?.name; }
-			set { game_object.name = value; }
+			get { return game_object.name; }
 		}
 
 		public T GetComponent<T>()

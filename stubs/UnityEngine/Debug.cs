@@ -6,7 +6,11 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get; set; }
+		// A release build.
+		public static bool isDebugBuild
+		{
+			get { return false; }
+		}
 
 		// Stand-in only: every error logged (exceptions thrown by the scripts among them), for the tests.
 		public static readonly List<string> Errors = new List<string>();

@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject: components, active flags, tag, SendMessage, Find (a missing component is added on GetComponent).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -9,10 +10,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active_self = true;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -82,7 +79,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>()
 		{
-			return components.FindAll(component => component is T).ConvertAll(component => (T)(object)component).ToArray();
+			return components.OfType<T>().ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -100,13 +97,13 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null)
 		{
 			bool received = false;
-			foreach (Component component in components.ToArray())
+			foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
 			{
-				MethodInfo method = component is MonoBehaviour ? Engine.FindMethod(component.GetType(), methodName, value != null) : null;
+				MethodInfo method = Engine.FindMethod(behaviour.GetType(), methodName, value != null);
 				if (method != null)
 				{
 					received = true;
-					Engine.Call(component, method, method.GetParameters().Length == 0 ? null : new object[] { value });
+					Engine.Call(behaviour, method, method.GetParameters().Length == 0 ? null : new object[] { value });
 				}
 			}
 			if (!received)

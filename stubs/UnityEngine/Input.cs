@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input: keys and one touch, set by the player (PressKey, SetTouch, ReleaseTouch) for the next frame.
+// Stand-in for Unity's Input and KeyCode: keys pressed for the next frame and one touch, as the player sets them (PressKey,
+// SetTouch, ReleaseTouch).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -70,5 +71,11 @@ namespace UnityEngine
 		{
 			get { return touching ? new[] { new Touch { position = touch_position } } : new Touch[0]; }
 		}
+	}
+
+	public enum KeyCode
+	{
+		Return = 13,
+		Escape = 27
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object: names, null-when-destroyed, Instantiate (deep copy), Destroy, FindObjectOfType.
+// Stand-in for Unity's Object (and its HideFlags): names, null-when-destroyed, Instantiate (deep copy), Destroy, FindObjectOfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,19 +47,10 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
+		// The scripts instantiate GameObjects only.
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject go)
-			{
-				return CloneGameObject(go, new Dictionary<Object, Object>());
-			}
-			if (original is Component component)
-			{
-				var map = new Dictionary<Object, Object>();
-				CloneGameObject(component.gameObject, map);
-				return map[component];
-			}
-			return (Object)original.MemberwiseClone();
+			return CloneGameObject((GameObject)original);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -67,8 +58,9 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original);
 		}
 
-		static GameObject CloneGameObject(GameObject original, Dictionary<Object, Object> map)
+		static GameObject CloneGameObject(GameObject original)
 		{
+			var map = new Dictionary<Object, Object>();
 			var sources = new List<Component>();
 			GameObject copy = CloneTree(original, map, sources);
 			foreach (Component source in sources)
@@ -150,23 +142,19 @@ namespace UnityEngine
 			return value is Object o && map.TryGetValue(o, out Object copy) ? copy : value;
 		}
 
+		// The scripts destroy GameObjects and a texture.
 		public static void Destroy(Object obj)
 		{
 			if (obj is GameObject go)
 			{
 				go.transform.Detach();
 				MarkDestroyed(go);
-			}
-			else if (obj is Component component)
-			{
-				component.gameObject.components.Remove(component);
-				component.destroyed = true;
+				Engine.StopInactiveCoroutines();
 			}
 			else
 			{
 				obj.destroyed = true;
 			}
-			Engine.StopInactiveCoroutines();
 		}
 
 		static void MarkDestroyed(GameObject go)
@@ -210,5 +198,11 @@ namespace UnityEngine
 		{
 			return (T)FindObjectOfType(typeof(T));
 		}
+	}
+
+	[Flags]
+	public enum HideFlags
+	{
+		HideAndDontSave = 61
 	}
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
 				string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", path + extension);
 				if (File.Exists(file))
 				{
-					return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+					return new TextAsset(File.ReadAllText(file));
 				}
 			}
 			return null;

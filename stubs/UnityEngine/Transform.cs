@@ -9,13 +9,11 @@ namespace UnityEngine
 		[NonSerialized] internal Transform parent_transform;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 
-		public Vector3 position { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Transform parent
 		{
 			get { return parent_transform; }
-			set { SetParent(value); }
 		}
 
 		public int childCount

@@ -1,17 +1,15 @@
-// Stand-in for Unity's Vector3.
+// Stand-in for Unity's Vector3 (nothing reads z).
 namespace UnityEngine
 {
 	public struct Vector3
 	{
 		public float x;
 		public float y;
-		public float z;
 
 		public Vector3(float x, float y, float z)
 		{
 			this.x = x;
 			this.y = y;
-			this.z = z;
 		}
 
 		public static Vector3 one

@@ -58,6 +58,20 @@ namespace FourLetters.Tests
 			Assert.Equal(8, GameController.Instance.GetScore());
 		});
 
+		// Job 2: quitting asks to confirm, then returns to the main menu without counting the game.
+		[Fact]
+		public void QuitAsksToConfirmAndReturnsToTheMainMenu() => App.Run(() =>
+		{
+			Game game = new Game();
+			game.PlayTutorial();
+
+			game.Run("call Menu/Game OnButtonPress_Quit");
+			Assert.True(Game.Ui("Menu/Game/Score/QuitButton").GetComponent<Animator>().IsTriggerSet("show_confirm"));
+
+			Assert.Contains("MainMenu/TopPanel/HighScore/Value: 0", game.Run("call Menu/Game OnButtonPress_QuitConfirm", "wait 3", "show Menu"));
+			Assert.Equal(0, OverallStatsTracker.Instance.StatGameCount);
+		});
+
 		// Job 3: the timer runs out; the game is finalised and the game over screen shows the score and the last letters' word.
 		[Fact]
 		public void TimerRunningOutEndsTheGameAndGameOverShowsTheScoreAndExampleWord() => App.Run(() =>
@@ -148,6 +162,7 @@ namespace FourLetters.Tests
 			Assert.DoesNotContain("Speed Demon", game.Run("call Menu/Achievements OnButtonPress_FilterSecret", "show Menu/Achievements"));
 			AchievementState state = AchievementsManager.Instance.GetAchievementState("speed_bonus");
 			Assert.True(state.IsNewlyComplete());
+			Assert.Contains(new KeyValuePair<string, double>(state.achievement_data.gpg_id, 100.0), Social.ReportedProgress);
 			game.Run("key Escape", "wait 1");
 			Assert.False(state.IsNewlyComplete());
 			Assert.True(state.IsComplete());

@@ -11,7 +11,7 @@ namespace MelriLor.Advertising
 
 		public event Action<Interstitial> Finished;
 
-		public bool IsDestroyed { get; private set; }
+		bool destroyed;
 
 		public bool Show()
 		{
@@ -23,7 +23,7 @@ namespace MelriLor.Advertising
 			Advertising.interstitial_cached = false;
 			StandInRunner.Later(() =>
 			{
-				if (!IsDestroyed && Finished != null)
+				if (!destroyed && Finished != null)
 				{
 					Finished(this);
 				}
@@ -33,7 +33,7 @@ namespace MelriLor.Advertising
 
 		public void Destroy()
 		{
-			IsDestroyed = true;
+			destroyed = true;
 		}
 	}
 }

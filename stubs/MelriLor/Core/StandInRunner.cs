@@ -1,4 +1,4 @@
-// Stand-in helper (no SDK counterpart): a hidden scene object that runs the service stand-ins' answers on later frames.
+// Stand-in helper (no SDK counterpart): a scene object of its own that runs the service stand-ins' answers on later frames.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -3,19 +3,7 @@ namespace MelriLor.Notifications
 {
 	public class PushNotifications
 	{
-		static PushNotifications instance;
-
-		public static PushNotifications Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new PushNotifications();
-				}
-				return instance;
-			}
-		}
+		public static PushNotifications Instance { get; } = new PushNotifications();
 
 		public bool DeviceRegistered { get; private set; }
 

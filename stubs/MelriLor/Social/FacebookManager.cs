@@ -11,23 +11,11 @@ namespace MelriLor.Social
 {
 	public class FacebookManager
 	{
-		static FacebookManager instance;
-
-		public static FacebookManager Instance
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new FacebookManager();
-				}
-				return instance;
-			}
-		}
+		public static FacebookManager Instance { get; } = new FacebookManager();
 
 		public bool IsLoggedIn { get; private set; }
 
-		public List<string> UserGrantedPermissions { get; private set; } = new List<string>();
+		public List<string> UserGrantedPermissions { get; } = new List<string>();
 
 		public List<FacebookAppRequestConfig> AppRequests = new List<FacebookAppRequestConfig>();
 

@@ -4,8 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using MelriLor.Core;
 using MelriLor.Store.IAP;
 
@@ -34,8 +32,9 @@ namespace MelriLor.Store
 			string path = Path.Combine(AppContext.BaseDirectory, "StandIns", "catalogue.json");
 			foreach (Dictionary<string, object> entry in JSON.Deserialise<List<Dictionary<string, object>>>(File.ReadAllText(path)))
 			{
-				catalogue[entry["product_id"].ToString()] = entry;
-				ReadProduct(entry["product_id"].ToString());
+				string product_id = entry["product_id"].ToString();
+				catalogue[product_id] = entry;
+				ReadProduct(product_id);
 			}
 			StandInRunner.Later(() =>
 			{
@@ -73,7 +72,6 @@ namespace MelriLor.Store
 				string receipt = JSON.Serialise(new Dictionary<string, object> { { "orderId", "GPA.STANDIN-" + purchases.Count }, { "productId", productId }, { "purchaseState", 0 } });
 				Dictionary<StoreAnalyticsKey, string> literal_data = new Dictionary<StoreAnalyticsKey, string>();
 				literal_data[StoreAnalyticsKey.Receipt] = receipt;
-				literal_data[StoreAnalyticsKey.Signature] = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(receipt)));
 				if (PurchaseSucceeded != null)
 				{
 					PurchaseSucceeded(product, receipt, literal_data);

@@ -1,20 +1,11 @@
-// Stand-in for Unity's EventSystem: current is the live one, else one made on demand.
+// Stand-in for Unity's EventSystem: current is the scene's one (null when it has none, as in Unity).
 namespace UnityEngine.EventSystems
 {
 	public class EventSystem : MonoBehaviour
 	{
-		static EventSystem s_current;
-
 		public static EventSystem current
 		{
-			get
-			{
-				if (s_current == null)
-				{
-					s_current = FindObjectOfType<EventSystem>() ?? new EventSystem();
-				}
-				return s_current;
-			}
+			get { return FindObjectOfType<EventSystem>(); }
 		}
 	}
 }

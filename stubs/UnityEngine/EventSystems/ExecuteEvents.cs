@@ -1,4 +1,4 @@
-// Stand-in for Unity's ExecuteEvents: sends an event to the enabled handlers on a GameObject.
+// Stand-in for Unity's ExecuteEvents and the handler interfaces: sends an event to the enabled handlers on a GameObject.
 namespace UnityEngine.EventSystems
 {
 	public static class ExecuteEvents
@@ -21,5 +21,14 @@ namespace UnityEngine.EventSystems
 			}
 			return handled;
 		}
+	}
+
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
 	}
 }

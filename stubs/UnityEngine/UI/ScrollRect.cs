@@ -3,19 +3,9 @@ namespace UnityEngine.UI
 {
 	public class ScrollRect : MonoBehaviour
 	{
-		RectTransform m_Content;
-
 		public RectTransform content
 		{
-			get
-			{
-				if (m_Content == null)
-				{
-					m_Content = (RectTransform)transform.Find("Content");
-				}
-				return m_Content;
-			}
-			set { m_Content = value; }
+			get { return (RectTransform)transform.Find("Content"); }
 		}
 
 		public float verticalNormalizedPosition { get; set; }

@@ -5,13 +5,11 @@ using UnityEngine;
 
 namespace MelriLor.Core.Storage
 {
-	// Values by key, kept in <persistentDataPath>/profile.json: one JSON object of key -> number, bool or string.
+	// Values by key, kept in <persistentDataPath>/profile.json (read at first use): one JSON object of key -> number,
+	// bool or string.
 	public static class KeyValueStorage
 	{
-		const string FileName = "profile.json";
-
 		static Dictionary<string, object> values;
-		static string loaded_folder;
 
 		public static Value GetValue(string key, Value default_value)
 		{
@@ -26,16 +24,19 @@ namespace MelriLor.Core.Storage
 
 		public static void Flush()
 		{
-			string json = JSON.Serialise(Values);
-			File.WriteAllText(Path.Combine(loaded_folder, FileName), json);
+			File.WriteAllText(FilePath, JSON.Serialise(Values));
 		}
 
-		// Read at first use, and again when the data folder changes (a new folder is a new device).
+		static string FilePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "profile.json"); }
+		}
+
 		static Dictionary<string, object> Values
 		{
 			get
 			{
-				if (values == null || loaded_folder != Application.persistentDataPath)
+				if (values == null)
 				{
 					Load();
 				}
@@ -45,16 +46,13 @@ namespace MelriLor.Core.Storage
 
 		static void Load()
 		{
-			loaded_folder = Application.persistentDataPath;
 			values = new Dictionary<string, object>();
-
-			string path = Path.Combine(loaded_folder, FileName);
-			if (!File.Exists(path))
+			if (!File.Exists(FilePath))
 			{
 				return;
 			}
 
-			foreach (var kv in JSON.Deserialise<Dictionary<string, JsonElement>>(File.ReadAllText(path)))
+			foreach (var kv in JSON.Deserialise<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
 			{
 				switch (kv.Value.ValueKind)
 				{

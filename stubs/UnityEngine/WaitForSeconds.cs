@@ -1,4 +1,4 @@
-// Stand-ins for Unity's yield instructions WaitForSeconds and WaitForEndOfFrame (Coroutine does the waiting).
+// Stand-in for Unity's WaitForSeconds yield instruction (Coroutine does the waiting).
 namespace UnityEngine
 {
 	public sealed class WaitForSeconds
@@ -9,9 +9,5 @@ namespace UnityEngine
 		{
 			this.seconds = seconds;
 		}
-	}
-
-	public sealed class WaitForEndOfFrame
-	{
 	}
 }

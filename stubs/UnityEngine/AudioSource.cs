@@ -1,4 +1,4 @@
-// Stand-ins for Unity's AudioSource (holds its settings and a playing flag), AudioListener and AudioClip (a blank placeholder).
+// Stand-in for Unity's AudioSource: holds its settings and a playing flag; plays no sound.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -24,14 +24,5 @@ namespace UnityEngine
 		{
 			isPlaying = false;
 		}
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-	}
-
-	public sealed class AudioClip : Object
-	{
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-ins for Unity's Camera (main: the camera tagged MainCamera) and Canvas (no layout to update).
+// Stand-in for Unity's Camera: main is the camera tagged MainCamera, if the scene has one.
 namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
@@ -19,14 +19,6 @@ namespace UnityEngine
 				}
 				return null;
 			}
-		}
-	}
-
-	public sealed class Canvas : Behaviour
-	{
-		public static void ForceUpdateCanvases()
-		{
-			// Nothing is laid out.
 		}
 	}
 }

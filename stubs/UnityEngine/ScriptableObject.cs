@@ -1,0 +1,13 @@
+// Stand-in for Unity's ScriptableObject: a data asset made with CreateInstance.
+using System;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)Activator.CreateInstance(typeof(T), true);
+		}
+	}
+}
