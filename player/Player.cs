@@ -130,7 +130,7 @@ namespace FourLetters.Player
 			bool called = false;
 			foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
 			{
-				MethodInfo method = FindMethod(component.GetType(), method_name, argument != null);
+				MethodInfo method = Engine.FindMethod(component.GetType(), method_name, argument != null);
 				if (method == null)
 				{
 					continue;
@@ -148,28 +148,6 @@ namespace FourLetters.Player
 			{
 				throw new ArgumentException("no method " + method_name + " on " + target.name);
 			}
-		}
-
-		// The most-derived method of that name with no parameter or one, the one that fits the argument first.
-		static MethodInfo FindMethod(Type type, string name, bool with_value)
-		{
-			for (Type t = type; t != null; t = t.BaseType)
-			{
-				MethodInfo found = null;
-				foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					int count = method.Name == name ? method.GetParameters().Length : 2;
-					if (count < 2 && (found == null || count == (with_value ? 1 : 0)))
-					{
-						found = method;
-					}
-				}
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
 		}
 
 		static object Convert(string text, Type type)

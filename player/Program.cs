@@ -18,6 +18,11 @@ namespace FourLetters.Player
 				}
 				else if (args[i] == "--server")
 				{
+					if (!File.Exists(args[i + 1]))
+					{
+						Console.WriteLine("error: no server data file " + args[i + 1]);
+						return;
+					}
 					MelriLor.PCubed.PCubedManager.DataFile = args[i + 1];
 				}
 			}

@@ -125,7 +125,8 @@ namespace UnityEngine
 		}
 
 		// The most-derived method of that name, whatever its access, taking no parameter or one (preferred when with_value).
-		internal static MethodInfo FindMethod(Type type, string method_name, bool with_value)
+		// Stand-in only: public for the player, whose buttons call methods as SendMessage does.
+		public static MethodInfo FindMethod(Type type, string method_name, bool with_value)
 		{
 			var key = (type, method_name, with_value);
 			if (methods.TryGetValue(key, out MethodInfo found))
