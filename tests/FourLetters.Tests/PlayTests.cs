@@ -58,6 +58,16 @@ namespace FourLetters.Tests
 			Assert.Equal(8, GameController.Instance.GetScore());
 		});
 
+		// Job 2: a held touch dragged from a cross letter across others selects each letter it crosses.
+		[Fact]
+		public void ADragWithAHeldTouchSelectsTheLettersItCrosses() => App.Run(() =>
+		{
+			Game game = new Game();
+			game.Run("wait 2", "touch 360 800", "call Menu/Game OnButtonDrag_CrossLetter 0", "wait 0.1", "touch 200 640", "wait 0.1", "touch 360 480", "wait 0.1", "release", "wait 0.1");
+
+			Assert.Equal("Letter0/Filled/Text: P\nLetter1/Filled/Text: L\nLetter2/Filled/Text: A\n", game.Show("Menu/Game/Word"));
+		});
+
 		// Job 2: quitting asks to confirm, then returns to the main menu without counting the game.
 		[Fact]
 		public void QuitAsksToConfirmAndReturnsToTheMainMenu() => App.Run(() =>
