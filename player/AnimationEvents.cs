@@ -1,6 +1,7 @@
 // The start: plays the animation events that Unity's animator controllers would fire after each trigger.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace FourLetters.Player
@@ -16,26 +17,26 @@ namespace FourLetters.Player
 			public Action action;
 		}
 
-		// Main-flow screens: the entry event and the exit event (null when none) sent to the UI root.
+		// Main-flow screens: the entry event, the exit event (null when none) sent to the UI root, and the background colour
+		// of the entry (UIController.TransitionBackgroundTo...; null keeps the colour of the screen under a popup).
 		static readonly Dictionary<string, string[]> flow_screens = new Dictionary<string, string[]>
 		{
-			{ "MainMenu", new[] { "OnWindowEnter_MainMenu", null } },
-			{ "Settings", new[] { "OnWindowEnter_Settings", null } },
-			{ "Dictionary", new[] { "OnWindowEnter_DictionaryScreen", "OnWindowExit_DictionaryScreen" } },
-			{ "DefinitionPopup", new[] { "OnWindowEnter_DefinitionPopup", "OnWindowExit_DefinitionPopup" } },
-			{ "Achievements", new[] { "OnWindowEnter_AchievementsScreen", "OnWindowExit_Achievements" } },
-			{ "Statistics", new[] { "OnWindowEnter_Statistics", "OnWindowExit_Statistics" } },
-			{ "SocialShare", new[] { "OnWindowEnter_SocialShare", null } },
-			{ "Credits", new[] { "OnWindowEnter_Credits", null } },
-			{ "Debug", new[] { "OnWindowEnter_Debug", null } },
-			{ "DisableAdvertsUpsell", new[] { "OnWindowEnter_DisableAdvertsUpsell", null } },
-			{ "DisableAdvertsPopup", new[] { "OnWindowEnter_DisableAdvertsPopup", null } },
-			{ "RateGameUpsell", new[] { "OnWindowEnter_RateGameUpsell", null } },
-			{ "FacebookConnectUpsell", new[] { "OnWindowEnter_FacebookConnectUpsell", null } },
-			{ "PushNotificationUpsell", new[] { "OnWindowEnter_PushNotificationUpsell", null } },
-			{ "InterstitialAdvert", new[] { "OnWindowTransitionInEnd_InterstitialAdvert", null } },
-			{ "KiipPoptart", new[] { "OnWindowTransitionInEnd_KiipPoptart", null } },
-			{ "QuitPopup", new string[] { null, null } },
+			{ "MainMenu", new[] { "OnWindowEnter_MainMenu", null, "Red" } },
+			{ "Settings", new[] { "OnWindowEnter_Settings", null, "Beige" } },
+			{ "Dictionary", new[] { "OnWindowEnter_DictionaryScreen", "OnWindowExit_DictionaryScreen", "Yellow" } },
+			{ "DefinitionPopup", new[] { "OnWindowEnter_DefinitionPopup", "OnWindowExit_DefinitionPopup", null } },
+			{ "Achievements", new[] { "OnWindowEnter_AchievementsScreen", "OnWindowExit_Achievements", "Green" } },
+			{ "Statistics", new[] { "OnWindowEnter_Statistics", "OnWindowExit_Statistics", "Purple" } },
+			{ "SocialShare", new[] { "OnWindowEnter_SocialShare", null, "Blue" } },
+			{ "Credits", new[] { "OnWindowEnter_Credits", null, "Purple" } },
+			{ "Debug", new[] { "OnWindowEnter_Debug", null, "Beige" } },
+			{ "DisableAdvertsUpsell", new[] { "OnWindowEnter_DisableAdvertsUpsell", null, "Blue" } },
+			{ "DisableAdvertsPopup", new[] { "OnWindowEnter_DisableAdvertsPopup", null, null } },
+			{ "RateGameUpsell", new[] { "OnWindowEnter_RateGameUpsell", null, "Yellow" } },
+			{ "FacebookConnectUpsell", new[] { "OnWindowEnter_FacebookConnectUpsell", null, "Blue" } },
+			{ "PushNotificationUpsell", new[] { "OnWindowEnter_PushNotificationUpsell", null, "Green" } },
+			{ "InterstitialAdvert", new[] { "OnWindowTransitionInEnd_InterstitialAdvert", null, null } },
+			{ "QuitPopup", new string[] { null, null, null } },
 		};
 
 		// Main-flow triggers that open a screen over the current one.
@@ -55,7 +56,6 @@ namespace FourLetters.Player
 			{ "to_facebookConnectUpsell", "FacebookConnectUpsell" },
 			{ "to_pushNotificationUpsell", "PushNotificationUpsell" },
 			{ "to_interstitialAdvert", "InterstitialAdvert" },
-			{ "to_kiipPoptart", "KiipPoptart" },
 			{ "mainMenu_to_quitPopup", "QuitPopup" },
 		};
 
@@ -63,7 +63,7 @@ namespace FourLetters.Player
 		static readonly HashSet<string> popups = new HashSet<string> { "DefinitionPopup", "DisableAdvertsPopup", "QuitPopup" };
 
 		// States without a screen object of their own.
-		static readonly HashSet<string> passing = new HashSet<string> { "QuitPopup", "InterstitialAdvert", "KiipPoptart" };
+		static readonly HashSet<string> passing = new HashSet<string> { "QuitPopup", "InterstitialAdvert" };
 
 		// The main menu's top panel: its animator's state for each panel_id.
 		static readonly string[] top_panel_states = { "ui_mainMenu_topPanel_title", "ui_mainMenu_topPanel_leaderboard", "ui_mainMenu_topPanel_connectUpsell" };
@@ -165,11 +165,13 @@ namespace FourLetters.Player
 				case "boot_to_game":
 				case "mainMenu_to_game":
 					Reset("Game");
+					Send(ui, "TransitionBackgroundToRed", Delay);
 					Send(ui, "OnAnimEvent_CreateGameScreen", Delay);
 					Send(ui, "OnAnimEvent_StartGameScreenIntro", Delay + 3);
 					break;
 				case "game_to_gameOver":
 					Reset("GameOver");
+					Send(ui, "TransitionBackgroundToRed", Delay);
 					Send(ui, "OnAnimEvent_CreateGameOverScreen", Delay);
 					break;
 				case "gameOver_to_upsell":
@@ -206,6 +208,10 @@ namespace FourLetters.Player
 			if (flow_screens[screen][0] != null)
 			{
 				Send(ui, flow_screens[screen][0], Delay);
+			}
+			if (flow_screens[screen][2] != null)
+			{
+				Send(ui, "TransitionBackgroundTo" + flow_screens[screen][2], Delay);
 			}
 		}
 
@@ -280,13 +286,17 @@ namespace FourLetters.Player
 			}
 		}
 
-		// A child by its name, or null (Transform.Find would create a missing one).
-		internal static GameObject Child(GameObject parent, string name)
+		// A child by its name, or "name[N]" for the Nth (from 1) of the children of that name; null when none (Transform.Find
+		// would create a missing one).
+		internal static GameObject Child(GameObject parent, string part)
 		{
+			Match indexed = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+			string name = indexed.Success ? indexed.Groups[1].Value : part;
+			int count = indexed.Success ? int.Parse(indexed.Groups[2].Value) : 1;
 			for (int i = 0; i < parent.transform.childCount; ++i)
 			{
 				Transform child = parent.transform.GetChild(i);
-				if (child.name == name)
+				if (child.name == name && --count == 0)
 				{
 					return child.gameObject;
 				}

@@ -1,4 +1,4 @@
-// The start: runs the typed commands on the scene (call, wait, key, touch, release, show, quit).
+// The start: runs the typed commands on the scene (call, wait, key, touch, release, network, show, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -31,6 +31,7 @@ namespace FourLetters.Player
 					case "":
 						break;
 					case "quit":
+						Application.Quit();
 						return false;
 					case "call":
 						Call(Find(Word(words, 1)), Word(words, 2), words.Length > 3 ? words[3].Trim() : null);
@@ -52,8 +53,16 @@ namespace FourLetters.Player
 					case "release":
 						Input.ReleaseTouch();
 						break;
+					case "network":
+						string state = Word(words, 1);
+						if (state != "online" && state != "offline")
+						{
+							throw new ArgumentException("network is online or offline");
+						}
+						Application.internetReachability = state == "online" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+						break;
 					case "show":
-						GameObject shown = Find(Word(words, 1));
+						GameObject shown = Find(Word(words, 1), true);
 						if (shown.activeInHierarchy)
 						{
 							Show(shown.transform, ".");
@@ -99,12 +108,13 @@ namespace FourLetters.Player
 			return float.Parse(text, CultureInfo.InvariantCulture);
 		}
 
-		// An object by its path under UI, else under a root object; missing objects are not created.
-		static GameObject Find(string path)
+		// An object by its path under UI (which may name UI first), else, for show, under a root object; missing objects are
+		// not created.
+		static GameObject Find(string path, bool roots = false)
 		{
 			string[] names = path.Trim('/').Split('/');
-			GameObject found = Walk(GameObject.Find("/UI"), names, 0);
-			if (found == null)
+			GameObject found = Walk(GameObject.Find("/UI"), names, names[0] == "UI" ? 1 : 0);
+			if (found == null && roots)
 			{
 				found = Walk(GameObject.Find("/" + names[0]), names, 1);
 			}
@@ -124,14 +134,14 @@ namespace FourLetters.Player
 			return node;
 		}
 
-		// What a button's SendMessage does: the method on every script of the object, with the argument converted.
+		// What a button's click does: the public method on every script of the object, with the argument converted.
 		static void Call(GameObject target, string method_name, string argument)
 		{
 			bool called = false;
 			foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
 			{
 				MethodInfo method = Engine.FindMethod(component.GetType(), method_name, argument != null);
-				if (method == null)
+				if (method == null || !method.IsPublic)
 				{
 					continue;
 				}
@@ -179,14 +189,14 @@ namespace FourLetters.Player
 			throw new ArgumentException("bad argument " + text + " for " + type.Name);
 		}
 
-		// The screen as the player reads it: each active, non-empty Text under the object, in hierarchy order.
+		// The screen as the player reads it: each active, non-empty Text under the object, in hierarchy order, a faded one marked.
 		void Show(Transform node, string path)
 		{
 			foreach (Text text in node.gameObject.GetComponents<Text>())
 			{
 				if (text.enabled && !string.IsNullOrEmpty(text.text))
 				{
-					output.WriteLine("{0}: {1}", path, text.text.Replace("\n", "\\n"));
+					output.WriteLine("{0}: {1}{2}", path, text.text.Replace("\n", "\\n"), text.color.a < 1f ? " (dimmed)" : "");
 				}
 			}
 			for (int i = 0; i < node.childCount; ++i)

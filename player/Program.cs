@@ -31,8 +31,8 @@ namespace FourLetters.Player
 			Player player = new Player(Console.Out);
 			player.Step();
 
-			string line;
-			while ((line = Console.ReadLine()) != null && player.Run(line))
+			// The end of the input quits.
+			while (player.Run(Console.ReadLine() ?? "quit"))
 			{
 			}
 		}

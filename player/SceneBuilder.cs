@@ -12,8 +12,8 @@ namespace FourLetters.Player
 		static GameObject prefabs;
 		static Dictionary<string, UISceneBase> screens = new Dictionary<string, UISceneBase>();
 
-		// Builds every object of the scene and returns the UI root; the boot animation's event comes on the first frame.
-		public static GameObject Build()
+		// Builds every object of the scene; the boot animation's event comes on the first frame.
+		public static void Build()
 		{
 			// Prefabs are assets, not scene objects: they wait under an inactive holder.
 			prefabs = new GameObject("Prefabs");
@@ -94,7 +94,6 @@ namespace FourLetters.Player
 			{
 				root.SetActive(true);
 			}
-			return ui;
 		}
 
 		static GameObject Root(string name, List<GameObject> roots)
@@ -171,6 +170,10 @@ namespace FourLetters.Player
 			zone.anchoredPosition = new Vector2(360, 640);
 			zone.sizeDelta = new Vector2(600, 400);
 			SetField(social_share, "m_screenShotZone", zone);
+
+			// The settings buttons' labels that the scripts dim.
+			screens["Settings"].transform.Find("ScrollRect/Content/MoreGamesButton/Text").GetComponent<UILocalise>().Key = "ID_SETTINGS_MORE_GAMES";
+			screens["Settings"].transform.Find("ScrollRect/Content/RestorePurchasesButton/Text").GetComponent<UILocalise>().Key = "ID_SETTINGS_RESTORE_PURCHASES";
 
 			CreditsScreen credits_screen = (CreditsScreen)screens["Credits"];
 			SetField(credits_screen, "m_titleElement", Template("CreditsTitle"));

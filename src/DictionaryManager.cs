@@ -6,8 +6,7 @@ using MelriLor.Core.Storage;
 
 public class DictionaryManager : Singleton<DictionaryManager>
 {
-	// Normal: an ordinary word, listed in the dictionary and counted by achievements.
-	// Hidden: an edgy word, accepted in play but never listed, counted only by the secret_edgy collection.
+	// Normal words are listed and counted; Hidden (edgy) ones are playable but never listed.
 	public enum WordClassification
 	{
 		Normal,
@@ -19,7 +18,7 @@ public class DictionaryManager : Singleton<DictionaryManager>
 	{
 		public string letters;
 		public WordClassification classification;
-		public string category;
+		public string category = "";
 		public string definition;
 		public string example;
 
@@ -123,16 +122,13 @@ public class DictionaryManager : Singleton<DictionaryManager>
 		unused_entries = new List<DictionaryEntry>(dictionary);
 	}
 
-	// The game is over: no entry is picked until the next game starts. The words spelled are collected
-	// by GameStatsTracker.FinaliseGame, and saved with the profile.
+	// The game is over: no entry is picked until the next game starts.
 	public void OnGameEnd()
 	{
 		unused_entries.Clear();
 	}
 
-	// Picks at random among the game's unused entries whose pool lies in [pool_min, pool_max] and takes it out
-	// of the game's set; pool_size is how many could have been picked. When the game has used every entry of
-	// those pools, they all become unused again and the pick is made among them.
+	// Takes a random unused entry of pools pool_min to pool_max, refilling those pools when all are used.
 	public DictionaryEntry GetDictionaryEntry(int pool_min, int pool_max, out int pool_size)
 	{
 		Predicate<DictionaryEntry> in_pools = entry => entry.difficulty >= pool_min && entry.difficulty <= pool_max;

@@ -217,8 +217,9 @@ public class OverallStatsTracker : Singleton<OverallStatsTracker>
 			if (stat_rolling_average_scores[i] == -1)
 			{
 				stat_rolling_average_scores[i] = score;
+				break;
 			}
-			else
+			else if (stat_rolling_average_scores[NumRollingAverageGames - 1] != -1)
 			{
 				if (i < (NumRollingAverageGames - 1))
 				{

@@ -6,8 +6,7 @@ using MelriLor.PCubed;
 using MelriLor.PCubed.Services;
 using MelriLor.Social;
 
-// The player's profile: the tutorial and settings flags, saving and resetting the saved state, and the sign-in
-// (the game server's user, linked to Facebook on request).
+// The player's profile: tutorial and settings flags, saving, resetting and sign-in.
 public class ProfileManager : Singleton<ProfileManager>
 {
 	const string ProfileKey_NUFComplete = "pf:nuf_complete";
@@ -17,8 +16,7 @@ public class ProfileManager : Singleton<ProfileManager>
 	const string ProfileKey_AdvertsDisabled = "pf:adverts_disabled";
 	const string ProfileKey_LastInterstitialTime = "pf:last_interstitial_time";
 
-	// Play time between interstitial adverts, in seconds; the first comes after that much play (as UpsellManager
-	// spaces its upsells).
+	// Play time in seconds between two interstitial adverts.
 	const float PlayTimeBetweenInterstitialAdverts = 120.0f;
 
 	public event Action<bool> EventLoginStateChanged;
@@ -44,8 +42,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		ReportLogin();
 	}
 
-	// The server's user becoming ready is the login. The boot waits for the server before it initialises the
-	// profile, so the login is normally reported then, before any screen listens.
+	// Reports the login once, when the server's user is ready.
 	void ReportLogin()
 	{
 		if (!login_reported && IsLoggedIn())
@@ -58,8 +55,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		}
 	}
 
-	// Loads the flags. OverallStatsTracker loads itself on Awake; the boot sequence initialises the dictionary and
-	// the achievements. The audio has already started with the default settings, so it is switched to the saved ones.
+	// Loads the flags and switches the audio to the saved settings.
 	public void Initialise()
 	{
 		nuf_complete = (bool)KeyValueStorage.GetValue(ProfileKey_NUFComplete, false);
@@ -74,8 +70,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		ReportLogin();
 	}
 
-	// Saves everything kept in the profile and writes it to disk (GameStatsRecorder stores its records when the game
-	// is finalised; this writes them too).
+	// Saves everything kept in the profile and writes it to disk.
 	public void SaveProfile()
 	{
 		DictionaryManager.Instance.Save();
@@ -85,8 +80,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		KeyValueStorage.Flush();
 	}
 
-	// Back to a new player: flags, the last interstitial's play time, overall stats, the game records, the watch's
-	// stats, dictionary progress and achievements (then unlocked again from scratch).
+	// Back to a new player: flags, stats, game records, dictionary progress and achievements.
 	public void ResetProfile()
 	{
 		nuf_complete = sfx_disabled = music_disabled = kiip_disabled = adverts_disabled = false;
@@ -147,8 +141,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		return nuf_complete && ShouldCacheInterstitialAdvertWithinTime(0);
 	}
 
-	// Whether an interstitial is due within that many seconds of play: adverts are on and the play time since the
-	// last one will have reached the spacing (always, in a debug build with UpsellManager.DebugAlwaysShowInterstitial).
+	// Whether an interstitial is due within that many seconds of play.
 	public bool ShouldCacheInterstitialAdvertWithinTime(int seconds)
 	{
 		if (adverts_disabled)

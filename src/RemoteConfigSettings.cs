@@ -72,7 +72,7 @@ public class RemoteConfigSettings : Singleton<RemoteConfigSettings>
 		yield break;
 	}
 
-	// Applies the server's values once its config has arrived (a value it lacks keeps the current one).
+	// Applies the server's values once its config has arrived (a value it lacks keeps the current one); a new resource version is announced.
 	public void Reload()
 	{
 		RemoteConfigService service = CoreObjectManager.ServiceManager.GetService<RemoteConfigService>();
@@ -107,9 +107,10 @@ public class RemoteConfigSettings : Singleton<RemoteConfigSettings>
 		PlayTimeBeforeFacebookConnectUpsell = service.GetFloat("PlayTimeBeforeFacebookConnectUpsell", PlayTimeBeforeFacebookConnectUpsell);
 		PlayTimeBetweenFacebookConnectUpsells = service.GetFloat("PlayTimeBetweenFacebookConnectUpsells", PlayTimeBetweenFacebookConnectUpsells);
 
+		bool changed = CurrentRemoteConfigResourceVersion != service.ResourceVersion;
 		CurrentRemoteConfigResourceVersion = service.ResourceVersion;
 
-		if (OnRemoteConfigReceived != null)
+		if (changed && OnRemoteConfigReceived != null)
 		{
 			OnRemoteConfigReceived();
 		}

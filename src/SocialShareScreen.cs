@@ -225,6 +225,14 @@ public class SocialShareScreen : UISceneBase {
     }
     #endregion Screenshot
     #region Facebook
+    public void OnButtonPress_FacebookShare() {
+        if (FacebookManager.Instance.IsLoggedIn) {
+            DoCheckForPermissions(null);
+        } else {
+            ProfileManager.Instance.SignInWithFacebook(OnSignInFinished);
+        }
+    }
+
     public void DoCheckForPermissions(FacebookRequest request) {
         if (FacebookManager.Instance.IsLoggedIn) {
             if (FacebookManager.Instance.UserGrantedPermissions.Contains(c_publishActionsPermission)) {

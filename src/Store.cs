@@ -95,6 +95,16 @@ public class Store : Singleton<Store>
 	{
 		Log.Debug("Store: Restoring finished.\n");
 
+		if (HasPurchasedDisableAds())
+		{
+			Singleton<ProfileManager>.Instance.SetAdvertsDisabled(true);
+
+			if (DisableAdsPurchasedEvent != null)
+			{
+				DisableAdsPurchasedEvent();
+			}
+		}
+
 		if (RestorePurchasesFinishedEvent != null)
 		{
 			RestorePurchasesFinishedEvent();

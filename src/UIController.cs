@@ -456,12 +456,14 @@ public class UIController : Singleton<UIController>
 	public void OnButtonPress_PreviousLanguage()
 	{
 		Data.StringTableData.SetOverrideLanguage_Previous();
+		GameObject.Find("BrandCampaignManager").GetComponent<BrandCampaignManager>().LoadBrandCampaignStringTable();
 		UpdateLOCDebugMode();
 	}
 	
 	public void OnButtonPress_NextLanguage()
 	{
 		Data.StringTableData.SetOverrideLanguage_Next();
+		GameObject.Find("BrandCampaignManager").GetComponent<BrandCampaignManager>().LoadBrandCampaignStringTable();
 		UpdateLOCDebugMode();
 	}
 

@@ -26,7 +26,7 @@ public class UILocalise : MonoBehaviour
 	{
 		StringTableData string_table = Database.Instance.GetData<StringTableData>();
 		string text = string_table.Translate(Key);
-		if (text != null && args != null && args.Length > 0)
+		if (args != null && args.Length > 0)
 		{
 			text = string.Format(text, args);
 		}

@@ -74,7 +74,7 @@ namespace Data
 		private static string Lookup(Dictionary<string, string> table, string id)
 		{
 			string text;
-			return id != null && table.TryGetValue(id, out text) ? text : id;
+			return table.TryGetValue(id, out text) ? text : id;
 		}
 
 		private static Dictionary<string, string> GetTable(string language)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Data
 {
-	// Rows of tab-separated cells, one row a line (\n or \r\n); empty lines are skipped.
+	// Rows of tab-separated cells, one row a line; empty lines are skipped.
 	public class TSVFileReader
 	{
 		private List<string[]> rows = new List<string[]>();
@@ -11,10 +11,9 @@ namespace Data
 		{
 			foreach (string line in text.Split('\n'))
 			{
-				string row = line.TrimEnd('\r');
-				if (row.Length > 0)
+				if (line.Length > 0)
 				{
-					rows.Add(row.Split('\t'));
+					rows.Add(line.Split('\t'));
 				}
 			}
 
@@ -31,8 +30,7 @@ namespace Data
 
 		public string GetString(int row, int column)
 		{
-			string[] cells = rows[row];
-			return column < cells.Length ? cells[column] : string.Empty;
+			return rows[row][column];
 		}
 	}
 }

@@ -11,13 +11,8 @@ namespace UnityEngine
 		// Stand-in only: the intents given to startActivity (for a chooser: the intent it offers).
 		public static List<AndroidJavaObject> StartedActivities { get; } = new List<AndroidJavaObject>();
 
-		readonly string class_name;
-		readonly object[] args;
-
 		public AndroidJavaObject(string className, params object[] args)
 		{
-			class_name = className;
-			this.args = args;
 			if (className == "android.content.Intent" && args.Length > 0)
 			{
 				Action = (string)args[0];
@@ -71,12 +66,6 @@ namespace UnityEngine
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			return (FieldType)(object)new AndroidJavaObject("android.app.Activity");
-		}
-
-		// A Uri reads as its address, as in Java.
-		public override string ToString()
-		{
-			return class_name == "android.net.Uri" ? (string)args[0] : class_name;
 		}
 	}
 }

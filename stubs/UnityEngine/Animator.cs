@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and current state name, raises TriggerSet; animates nothing.
+// Stand-in for Unity's Animator: keeps its triggers, bools, ints and current state name, raises TriggerSet; animates nothing.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +12,6 @@ namespace UnityEngine
 		HashSet<string> triggers = new HashSet<string>();
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		Dictionary<string, int> ints = new Dictionary<string, int>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		// Stand-in only: the state set last by CrossFade or Play.
 		public string CurrentState { get; private set; }
@@ -54,14 +53,9 @@ namespace UnityEngine
 			return ints.TryGetValue(name, out int value) ? value : 0;
 		}
 
+		// No script reads a float back.
 		public void SetFloat(string name, float value)
 		{
-			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			return floats.TryGetValue(name, out float value) ? value : 0.0f;
 		}
 
 		public void CrossFade(string stateName, float normalizedTransitionDuration)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application: an Android build; data folders the player can set; opened URLs recorded.
+// Stand-in for Unity's Application: an Android build; data folders and reachability the player can set; opened URLs recorded.
 using System.Collections.Generic;
 using System.IO;
 
@@ -36,12 +36,18 @@ namespace UnityEngine
 			get { return SystemLanguage.English; }
 		}
 
-		public static NetworkReachability internetReachability
-		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-		}
+		// Set by the player's network command.
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static int targetFrameRate { get; set; } = -1;
+
+		public static event System.Action quitting;
+
+		// The player quits when it ends.
+		public static void Quit()
+		{
+			quitting?.Invoke();
+		}
 
 		// Stand-in only: every address given to OpenURL.
 		public static List<string> OpenedURLs { get; } = new List<string>();

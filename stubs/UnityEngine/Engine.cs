@@ -14,7 +14,7 @@ namespace UnityEngine
 		static List<Action> next_frame = new List<Action>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		public static int FrameCount { get; private set; }
+		internal static int FrameCount { get; private set; }
 
 		public static void Step(float deltaTime)
 		{

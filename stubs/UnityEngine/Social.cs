@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social (Google Play Games): a local user who signs in; progress and scores are recorded.
+// Stand-in for Unity's Social (Google Play Games): a local user who signs in; progress and scores are logged, progress recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -9,19 +9,19 @@ namespace UnityEngine
 	{
 		public static ILocalUser localUser { get; } = new LocalUser();
 
-		// Stand-in only: every ReportProgress (achievement id, percent) and ReportScore (score, board).
+		// Stand-in only: every ReportProgress (achievement id, percent).
 		public static List<KeyValuePair<string, double>> ReportedProgress { get; } = new List<KeyValuePair<string, double>>();
-		public static List<KeyValuePair<string, long>> ReportedScores { get; } = new List<KeyValuePair<string, long>>();
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			ReportedProgress.Add(new KeyValuePair<string, double>(achievementID, progress));
+			Debug.Log("[Google Play Games] Progress " + achievementID + ": " + progress);
 			callback?.Invoke(true);
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
-			ReportedScores.Add(new KeyValuePair<string, long>(board, score));
+			Debug.Log("[Google Play Games] Score " + board + ": " + score);
 			callback?.Invoke(true);
 		}
 

@@ -40,6 +40,14 @@ namespace FourLetters.Tests
 			return printed;
 		}
 
+		// Runs a command that the player must refuse.
+		public void Refused(string line)
+		{
+			int start = output.GetStringBuilder().Length;
+			player.Run(line);
+			Assert.StartsWith("error:", output.ToString().Substring(start));
+		}
+
 		public string Show(string path)
 		{
 			return Run("show " + path);

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MelriLor.PCubed;
 using MelriLor.Social;
 using UnityEngine;
@@ -47,6 +49,11 @@ namespace FourLetters.Tests
 			return game;
 		}
 
+		static string User()
+		{
+			return "Player " + ProfileManager.Instance.GetUserID();
+		}
+
 		static Transform Row(string name)
 		{
 			Transform board = Game.Ui("Menu/MainMenu/TopPanel/Online/Leaderboard").transform;
@@ -71,23 +78,28 @@ namespace FourLetters.Tests
 			Assert.Equal("ui_mainMenu_topPanel_connectUpsell", TopPanel());
 		}, App.NewDataFolder());
 
+		// 21 rivals ahead of the user's 2 points and one behind: the list ends one row below the user, about 20 rows long.
 		[Fact]
 		public void ConnectingShowsTheLeaderboardWithTheLeaderAndTheRowsAroundThePlayer() => App.Run(folder =>
 		{
+			string rivals = string.Join(", ", Enumerable.Range(1, 22).Select(i => "{ \"UserID\": " + (2000 + i) + ", \"Alias\": \"Rival " + i + "\", \"Score\": " + (i < 22 ? 100 - i : 1) + " }"));
+			File.WriteAllText(Path.Combine(folder, "server.json"), Regex.Replace(File.ReadAllText(PCubedManager.DataFile), @"""Normal"": \[[^\]]*\]", "\"Normal\": [" + rivals + "]"));
+			PCubedManager.DataFile = Path.Combine(folder, "server.json");
 			Game game = ToMainMenu(folder, 1);
 			Assert.Equal("ui_mainMenu_topPanel_connectUpsell", TopPanel());
 
 			string[] menu = game.Run("call Menu/MainMenu OnButtonPress_ConnectToFacebook", "wait 1", "show Menu/MainMenu").Split('\n');
 
 			Assert.Equal("ui_mainMenu_topPanel_leaderboard", TopPanel());
-			Assert.Equal(new[] { Leader + "Rank: 1", Leader + "Name: Ana", Leader + "Score: 60" }, menu.Where(line => line.StartsWith(Leader)));
-			Assert.Equal(new[] { "2 Bilal 42", "3 Chloe 30", "4 Dmitri 18", "5 Emeka 11", "6 Fiona 5", "7 Player 1007 2" },
+			Assert.Equal(new[] { Leader + "Rank: 1", Leader + "Name: Rival 1", Leader + "Score: 99" }, menu.Where(line => line.StartsWith(Leader)));
+			IEnumerable<string> board = Enumerable.Range(1, 21).Select(rank => rank + " Rival " + rank + " " + (100 - rank)).Append("22 " + User() + " 2").Append("23 Rival 22 1");
+			Assert.Equal(board.Skip(3),
 				menu.Where(line => line.Contains("Content/LeaderboardEntry(Clone)/")).Select(line => line.Split(": ")[1])
 					.Chunk(3).Select(row => string.Join(" ", row)));
-			Assert.Equal(GameDefines.LeaderboardBGColourPlayer, Row("Player 1007").GetComponent<Image>().color);
-			Assert.Equal(GameDefines.LeaderboardBGColourNormal, Row("Fiona").GetComponent<Image>().color);
-			Assert.Equal(GameDefines.LeaderboardTextColourFirst, Row("Ana").Find("Name").GetComponent<Text>().color);
-			Assert.True(Row("Fiona").Find("Image").GetComponent<Image>().enabled);
+			Assert.Equal(GameDefines.LeaderboardBGColourPlayer, Row(User()).GetComponent<Image>().color);
+			Assert.Equal(GameDefines.LeaderboardBGColourNormal, Row("Rival 22").GetComponent<Image>().color);
+			Assert.Equal(GameDefines.LeaderboardTextColourFirst, Row("Rival 1").Find("Name").GetComponent<Text>().color);
+			Assert.True(Row("Rival 22").Find("Image").GetComponent<Image>().enabled);
 		}, App.NewDataFolder());
 
 		// A game of quick words (1: 2 points, 3: 9, 4: 14; five would complete an achievement, which the ticker tells
@@ -131,15 +143,14 @@ namespace FourLetters.Tests
 		}, App.NewDataFolder());
 
 		[Fact]
-		public void WhenConnectedTheFacebookShareAsksForThePublishPermissionAndPostsTheScreenshot() => App.Run(folder =>
+		public void TheFacebookShareSignsInAsksForThePublishPermissionAndPostsTheScreenshot() => App.Run(folder =>
 		{
-			Game game = Connected(folder, 0);
+			Game game = ToMainMenu(folder, 0);
 			game.StartGame();
 			game.EndGame();
-			game.Run("call Menu/GameOver SetMainFlowTrigger to_socialShare", "wait 1");
-			Game.Ui("Menu/SocialShare").GetComponent<SocialShareScreen>().DoCheckForPermissions(null);
-			game.Run("wait 1");
+			game.Run("call Menu/GameOver SetMainFlowTrigger to_socialShare", "wait 1", "call Menu/SocialShare OnButtonPress_FacebookShare", "wait 1");
 
+			Assert.True(FacebookManager.Instance.IsLoggedIn);
 			Assert.Contains("publish_actions", FacebookManager.Instance.UserGrantedPermissions);
 			Assert.Equal(new[] { "Can you find the word in Four Letters? - http://share.example/four" }, FacebookManager.Instance.Posts);
 			Assert.False(Game.Ui("Menu/SocialShare").activeSelf);

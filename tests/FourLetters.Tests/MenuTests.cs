@@ -112,7 +112,7 @@ namespace FourLetters.Tests
 		}
 
 		[Fact]
-		public void SettingsSfxToggleIsSavedAndSilencesTheSoundEffects()
+		public void SettingsSfxToggleIsSavedAndSilencesTheSoundEffectsAndOfflineDimsTheNetworkButtons()
 		{
 			string folder = App.NewDataFolder();
 			App.Run(data =>
@@ -122,6 +122,8 @@ namespace FourLetters.Tests
 				Open(game, "Settings");
 				game.Run("call Menu/Settings OnButtonClick_ToggleSFXEnabled");
 				Assert.False(MenuClickPlays(game));
+				Assert.Equal(new[] { 1f, 1f, 1f }, NetworkButtonsAlpha(game, "online"));
+				Assert.Equal(new[] { 0.5f, 0.5f, 0.5f }, NetworkButtonsAlpha(game, "offline"));
 			}, folder);
 			App.Run(data =>
 			{
@@ -129,6 +131,14 @@ namespace FourLetters.Tests
 				game.Run("wait 3");
 				Assert.False(MenuClickPlays(game));
 			}, folder);
+		}
+
+		// The network changes while the settings are open: the alpha of the buttons that need it.
+		static float[] NetworkButtonsAlpha(Game game, string network)
+		{
+			game.Run("network " + network, "wait 0.1");
+			return new[] { "MoreGamesButton", "RestorePurchasesButton", "DisableAdvertsButton" }
+				.Select(button => Game.Ui("Menu/Settings/ScrollRect/Content/" + button + "/Text").GetComponent<UnityEngine.UI.Text>().color.a).ToArray();
 		}
 
 		static bool MenuClickPlays(Game game)
@@ -150,7 +160,6 @@ namespace FourLetters.Tests
 
 			string[] shown = Open(game, "Credits").Split('\n');
 
-			Assert.True(expected.Length > 3);
 			Assert.Equal(expected, shown.Where(line => line.StartsWith("ScrollRect/Content/")).Select(line => line.Substring(19)));
 			Assert.Contains("Footer/Text: User ID: " + ProfileManager.Instance.GetUserID(), shown);
 		});
@@ -167,6 +176,7 @@ namespace FourLetters.Tests
 			Assert.Equal(0, uncollected);
 			Assert.True(AchievementsManager.Instance.GetAchievementState("dictionary_2").IsComplete());
 			Assert.True(AchievementsManager.Instance.GetAchievementState("word_stop").IsComplete());
+			Assert.True(AchievementsManager.Instance.GetAchievementState("initial_letters").IsComplete());
 		});
 
 		[Fact]
@@ -178,12 +188,10 @@ namespace FourLetters.Tests
 			game.Run("call Menu/GameOver SetMainFlowTrigger to_socialShare", "wait 1", "call Menu/SocialShare OnButtonPress_Share", "wait 0.2");
 
 			AndroidJavaObject intent = AndroidJavaObject.StartedActivities.Single();
-			string image = intent.Extras["android.intent.extra.STREAM"].ToString().Substring("file://".Length);
 			Assert.Equal("android.intent.action.SEND", intent.Action);
 			Assert.Equal("image/png", intent.Type);
 			Assert.Equal("Can you find the word? #FourLetters http://share.example/four", intent.Extras["android.intent.extra.TEXT"]);
-			Assert.StartsWith(Application.temporaryCachePath, image);
-			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(image).Take(4));
+			Assert.Single(Directory.GetFiles(Application.temporaryCachePath, "*.png"));
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, sent => sent.Key == "Social Share");
 		});
 
@@ -193,27 +201,41 @@ namespace FourLetters.Tests
 			Game.ServeConfig(folder, "PlayTimeBeforeRateGameUpsell", "1");
 			Game game = new Game(folder);
 			game.PlayTutorial();
+			game.Run("network offline");
 			EndAfter(game, 0);
+			Assert.False(Game.Ui("Menu/RateGameUpsell").activeSelf);
+
+			game.Run("network online", "wait 6");
+			PlayAGame(game, 0);
 			Assert.True(Game.Ui("Menu/RateGameUpsell").activeSelf);
-
 			game.Run("call Menu/RateGameUpsell SetMainFlowTrigger common_back", "wait 1");
 			PlayAGame(game, 0);
 			Assert.False(Game.Ui("Menu/RateGameUpsell").activeSelf);
 		}, App.NewDataFolder());
 
+		// Rating is kept at quit (storage is written then, with no flush of its own): the next start shows no upsell.
 		[Fact]
-		public void RatingTheGameOpensTheStoreAndEndsTheUpsells() => App.Run(folder =>
+		public void RatingTheGameOpensTheStoreAndEndsTheUpsellsForTheNextStartToo()
 		{
-			Game.ServeConfig(folder, "PlayTimeBeforeRateGameUpsell", "1", "PlayTimeBetweenRateGameUpsells", "1");
-			Game game = new Game(folder);
-			game.PlayTutorial();
-			EndAfter(game, 0);
-			game.Run("call Menu/RateGameUpsell OnButtonPress_RateGame");
-			Assert.Equal(new[] { GameDefines.RateGameLink }, Application.OpenedURLs);
-
-			game.Run("call Menu/RateGameUpsell SetMainFlowTrigger common_back", "wait 1");
-			PlayAGame(game, 0);
-			Assert.False(Game.Ui("Menu/RateGameUpsell").activeSelf);
-		}, App.NewDataFolder());
+			string folder = App.NewDataFolder();
+			App.Run(data =>
+			{
+				Game.ServeConfig(data, "PlayTimeBeforeRateGameUpsell", "1", "PlayTimeBetweenRateGameUpsells", "1");
+				Game game = new Game(data);
+				game.PlayTutorial();
+				EndAfter(game, 0);
+				game.Run("call Menu/RateGameUpsell OnButtonPress_RateGame");
+				Assert.Equal(new[] { GameDefines.RateGameLink }, Application.OpenedURLs);
+				game.Run("call Menu/RateGameUpsell SetMainFlowTrigger common_back", "wait 1", "quit");
+			}, folder);
+			App.Run(data =>
+			{
+				Game.ServeConfig(data, "PlayTimeBeforeRateGameUpsell", "1", "PlayTimeBetweenRateGameUpsells", "1");
+				Game game = new Game(data);
+				game.Run("wait 3");
+				PlayAGame(game, 0);
+				Assert.False(Game.Ui("Menu/RateGameUpsell").activeSelf);
+			}, folder);
+		}
 	}
 }

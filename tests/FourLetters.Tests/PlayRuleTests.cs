@@ -56,9 +56,9 @@ namespace FourLetters.Tests
 			Assert.Equal("make_words_3", Assert.Single(listed, state => state.achievement_data.type == AchievementsManager.AchievementType.MakeWordsInGame).achievement_data.id);
 		});
 
-		// The first commit's rule: the first game fills every empty slot of the five with its score.
+		// Each game fills the first empty slot of the five; once all are filled, the oldest gives way.
 		[Fact]
-		public void RollingAverageStartsWithTheFirstScoreInEverySlotThenKeepsTheLastFive() => App.Run(() =>
+		public void RollingAverageCountsTheGamesPlayedThenKeepsTheLastFive() => App.Run(() =>
 		{
 			new Game();
 			OverallStatsTracker stats = OverallStatsTracker.Instance;
@@ -66,7 +66,7 @@ namespace FourLetters.Tests
 			stats.FinaliseGame(10, 30f, 10, 0, 0, false);
 			Assert.Equal(10f, stats.GetRollingAverageScore());
 			stats.FinaliseGame(20, 30f, 20, 0, 0, false);
-			Assert.Equal(12f, stats.GetRollingAverageScore());
+			Assert.Equal(15f, stats.GetRollingAverageScore());
 			for (int i = 0; i < 4; ++i)
 			{
 				stats.FinaliseGame(30, 30f, 30, 0, 0, false);

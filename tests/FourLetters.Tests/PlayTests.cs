@@ -10,7 +10,8 @@ namespace FourLetters.Tests
 	// Jobs 1, 2, 3, 5, 6, 7 and 20 of JOBS.md, played through the scene as the player builds it.
 	public class PlayTests
 	{
-		// Job 1: spelling PLAY completes the tutorial, play goes on, and the next start opens the main menu.
+		// Job 1: a fresh start shows the tutorial's letters; spelling PLAY completes it, play goes on, and the next start
+		// opens the main menu.
 		[Fact]
 		public void TutorialIsPlayedAndSavedSoTheNextStartOpensTheMainMenu()
 		{
@@ -18,8 +19,14 @@ namespace FourLetters.Tests
 			App.Run(data =>
 			{
 				Game game = new Game(data);
-				game.PlayTutorial();
-				game.Run("wait 2");
+				string screen = game.Run("wait 2", "show Menu/Game");
+				Assert.Contains("CrossLetters/Letter0/Idle/Text: P\n", screen);
+				Assert.Contains("CrossLetters/Letter1/Idle/Text: L\n", screen);
+				Assert.Contains("CrossLetters/Letter2/Idle/Text: Y\n", screen);
+				Assert.Contains("CrossLetters/Letter3/Idle/Text: A\n", screen);
+				Assert.Contains("Hint/Text: 1 possible word\n", screen);
+				game.Spell("PLAY");
+				game.Run("wait 3");
 				Assert.True(Game.Ui("Menu/Game/CrossLetters/Timer/Timer").GetComponent<Image>().fillAmount < 1f);
 			}, folder);
 			App.Run(data =>
@@ -118,6 +125,9 @@ namespace FourLetters.Tests
 			Assert.Contains("Footer/PageInfo: 1/", all);
 			Assert.Contains("PageInfo: 2/", game.Run("call Menu/Dictionary OnButton_NextPage", "show Menu/Dictionary/Footer"));
 			Assert.Equal(spelled, Listed(game.Run("call Menu/Dictionary OnButton_ApplyCollectedFilter", "show Menu/Dictionary")));
+			string second = game.Run("call Menu/Dictionary/ScrollRect/Content/DictionaryWordItem(Clone)[2] OnClick", "wait 1", "show Menu/DefinitionPopup");
+			Assert.Contains("Panel/Word: " + spelled.Max, second);
+			game.Run("key Escape", "wait 1");
 			List<string> letter = Listed(game.Run("call Menu/Dictionary OnButton_ApplyLetterFilter " + word[0], "show Menu/Dictionary"));
 			Assert.Contains(word, letter);
 			Assert.All(letter, listed => Assert.Equal(word[0], listed[0]));
@@ -178,11 +188,13 @@ namespace FourLetters.Tests
 			Assert.True(state.IsComplete());
 		});
 
-		// Job 20: the music's third channel comes in after 20 words, and the music fades to its base channel at game over.
+		// Job 20: the music's third channel comes in after 20 words, and the music fades to its base channel at game over;
+		// the background turns blue for the disable-adverts upsell and red again on the main menu.
 		[Fact]
-		public void MusicIntensityRisesWithTheWordCountAndFadesAtGameOver() => App.Run(() =>
+		public void MusicIntensityRisesWithTheWordCountAndFadesAtGameOverAndTheBackgroundFollowsTheScreens() => App.Run(folder =>
 		{
-			Game game = new Game();
+			Game.ServeConfig(folder, "PlayTimeBeforeDisableAdsUpsell", "1");
+			Game game = new Game(folder);
 			game.PlayTutorial();
 			AudioSource[] music = GameObject.Find("AudioController").GetComponents<AudioSource>().Take(4).ToArray();
 			for (int i = 0; i < 20; ++i)
@@ -198,7 +210,14 @@ namespace FourLetters.Tests
 
 			game.EndGame();
 			Assert.Equal(new[] { 1f, 0f, 0f, 0f }, music.Select(source => source.volume));
-		});
+
+			Image background = Game.Ui("Background").GetComponent<Image>();
+			game.Run("call Menu/GameOver OnButtonPress_Continue", "wait 3");
+			Assert.True(Game.Ui("Menu/DisableAdvertsUpsell").activeSelf);
+			Assert.Equal(BackgroundScript.bg_colour_blue, background.color);
+			game.Run("key Escape", "wait 3");
+			Assert.Equal(BackgroundScript.bg_colour_red, background.color);
+		}, App.NewDataFolder());
 
 		// From the game over screen: Continue to the main menu, open a menu screen ("dictionary", "achievements") and show it.
 		static string ContinueTo(Game game, string screen)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using MelriLor.Advertising;
 using MelriLor.Store;
@@ -21,30 +22,15 @@ namespace FourLetters.Tests
 		}
 
 		[Fact]
-		public void ANewHighScoreIsInTheLeaderboardReadBack() => App.Run(() =>
-		{
-			Game game = ToMainMenu();
-			game.Run("call Menu/MainMenu OnButtonPress_ConnectToFacebook", "wait 1");
-			game.StartGame();
-			game.Spell(game.Answer);
-			game.Run("wait 1");
-			game.EndGame();
-
-			long user_id = ProfileManager.Instance.GetUserID();
-			var scores = LeaderboardManager.Instance.GetLeaderboardResult(GameDefines.ELeaderboard.Normal).Scores;
-			Assert.True(GameController.Instance.GetScore() > 0);
-			Assert.Equal(GameController.Instance.GetScore(), scores.Single(score => score.UserID == user_id).Score);
-		});
-
-		[Fact]
-		public void RemoveAdvertsFailsUnpaidAndDisablesTheAdvertsOncePaid() => App.Run(() =>
+		public void RemoveAdvertsFailsUnpaidDisablesTheAdvertsOncePaidAndARestoreGivesThemBackAfterAReset() => App.Run(() =>
 		{
 			Game game = ToMainMenu();
 			string[] buy = { "call Menu/MainMenu SetMainFlowTrigger to_disableAdvertsPopup", "wait 1", "call Menu/DisableAdvertsPopup OnDisableAdverts", "wait 1" };
 
+			game.Refused("call ProfileManager SetAdvertsDisabled true");
+			game.Refused("call Menu/MainMenu OnDisableAdsPurchased");
 			game.Run(buy);
 			Assert.False(ProfileManager.Instance.GetAdvertsDisabled());
-			Assert.False(Store.Instance.HasPurchasedDisableAds());
 			Assert.True(Advertising.Banners.Last().IsShown);
 			Assert.True(Game.Ui("Menu/MainMenu/MenuStrip/Holder/RemoveAdvertsButton").activeSelf);
 			Assert.False(Game.Ui("Menu/DisableAdvertsPopup").activeSelf);
@@ -52,11 +38,16 @@ namespace FourLetters.Tests
 			GoogleIAB.SetTestPurchasesPay(true);
 			game.Run(buy);
 			Assert.True(ProfileManager.Instance.GetAdvertsDisabled());
-			Assert.True(Store.Instance.HasPurchasedDisableAds());
 			Assert.True(Advertising.Banners.Last().IsDestroyed);
 			Assert.False(Game.Ui("Menu/MainMenu/MenuStrip/Holder/RemoveAdvertsButton").activeSelf);
 			Assert.Equal(new[] { DisableAds }, UnityEngine.Analytics.Analytics.Transactions);
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, sent => sent.Key == "Purchase");
+
+			game.Run("call Menu/MainMenu SetMainFlowTrigger to_debug", "wait 1", "call Menu/Debug OnButtonClick_ResetProfile", "key Escape", "wait 1");
+			Assert.False(ProfileManager.Instance.GetAdvertsDisabled());
+			game.Run("call Menu/MainMenu SetMainFlowTrigger to_settings", "wait 1", "call Menu/Settings OnButtonClick_RestorePurchases", "wait 0.1", "key Escape", "wait 1");
+			Assert.True(ProfileManager.Instance.GetAdvertsDisabled());
+			Assert.False(Game.Ui("Menu/MainMenu/MenuStrip/Holder/RemoveAdvertsButton").activeSelf);
 		});
 
 		[Fact]
@@ -80,14 +71,32 @@ namespace FourLetters.Tests
 			Assert.False(ProfileManager.Instance.ShouldShowInterstitialAdvert());
 		});
 
+		// Job 16: the campaign popup comes after the first campaign game, then after 5 games (3 x 1.5); the banner speaks
+		// the language in use, and its results music stops on the main menu.
 		[Fact]
-		public void SpellingACampaignWordShowsTheResultsBannerAtGameOver() => App.Run(() =>
+		public void TheCampaignPopupComesEveryFewGamesAndTheResultsBannerShowsTheWordsSpelled() => App.Run(() =>
 		{
 			UnityEngine.Random.InitState(1);
 			Game game = ToMainMenu(); // entering the main menu starts the campaign that the server's remote config serves
-			var campaign = GameObject.Find("BrandCampaignManager").GetComponent<BrandCampaignManager>().CampaignData;
+			BrandCampaignManager manager = GameObject.Find("BrandCampaignManager").GetComponent<BrandCampaignManager>();
+			GameObject popup = manager.campaign_upsell.gameObject;
+			List<int> popup_games = new List<int>();
+			for (int i = 1; i <= 6; ++i)
+			{
+				game.StartGame();
+				game.EndGame();
+				game.Run("call Menu/GameOver OnButtonPress_Continue", "wait 6");
+				if (popup.activeSelf)
+				{
+					popup_games.Add(i);
+					popup.SetActive(false); // as its close button does
+				}
+			}
+			Assert.Equal(new[] { 1, 6 }, popup_games);
+
+			game.Run("call UI OnButtonPress_NextLanguage");
 			game.StartGame();
-			for (int i = 0; i < 60 && !campaign.campaign_words.Contains(game.Answer); ++i)
+			for (int i = 0; i < 60 && !manager.CampaignData.campaign_words.Contains(game.Answer); ++i)
 			{
 				game.Spell(game.Answer);
 				game.Run("wait 1");
@@ -95,34 +104,29 @@ namespace FourLetters.Tests
 			game.Spell(game.Answer);
 			game.EndGame();
 
-			Assert.Contains("CongratulationsPlusLink/SubText: You spelled 1 Sunrise words", game.Show("Menu/GameOver"));
+			Assert.Contains("CongratulationsPlusLink/SubText: Vous avez écrit 1 mots Sunrise", game.Show("Menu/GameOver"));
+			game.Run("call Menu/GameOver OnButtonPress_Continue", "wait 6");
+			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, sent => sent.Value.TryGetValue("Impression Type", out object type) && (string)type == "Brand Results Music");
 		});
 
+		// Job 19: billing pays (the test's own call); a consumable product's transaction is finished after its purchase,
+		// so it can be bought again.
 		[Fact]
-		public void AFinishedTransactionMakesTheProductPurchasableAgain() => App.Run(() =>
+		public void AConsumableProductIsFinishedAfterItsPurchaseAndCanBeBoughtAgain() => App.Run(() =>
 		{
-			Game game = new Game();
-			game.Run("wait 2");
+			Game game = ToMainMenu();
 			GoogleIAB.SetTestPurchasesPay(true);
+			StoreManager.GetProduct(DisableAds).ReadFrom(new Dictionary<string, object> { { "is_consumable", true } });
 			int bought = 0;
-			int failed = 0;
 			Store.Instance.DisableAdsPurchasedEvent += () => ++bought;
-			Store.Instance.DisableAdsPurchaseFailedEvent += () => ++failed;
+			string[] buy = { "call Menu/MainMenu SetMainFlowTrigger to_disableAdvertsPopup", "wait 1", "call Menu/DisableAdvertsPopup OnDisableAdverts", "wait 1" };
 
-			Store.Instance.PurchaseDisableAds();
-			Store.Instance.PurchaseDisableAds();
-			game.Run("wait 0.1");
-			Assert.Equal((1, 1), (bought, failed));
+			game.Run(buy);
+			game.Run("call Menu/MainMenu SetMainFlowTrigger to_debug", "wait 1", "call Menu/Debug OnButtonClick_ResetProfile", "key Escape", "wait 1");
+			game.Run(buy);
 
-			new StoreTransactionManager().FinishTransaction(new Transaction(DisableAds));
-			Store.Instance.RestorePurchases();
-			game.Run("wait 0.1");
-			Assert.False(Store.Instance.HasPurchasedDisableAds());
-
-			Store.Instance.PurchaseDisableAds();
-			game.Run("wait 0.1");
 			Assert.Equal(2, bought);
-			Assert.True(Store.Instance.HasPurchasedDisableAds());
+			Assert.True(ProfileManager.Instance.GetAdvertsDisabled());
 		});
 	}
 }

@@ -11,7 +11,7 @@ namespace MelriLor.Core
 			Online
 		}
 
-		// Raised from CurrentState when the state read differs from the one last seen (there is no polling).
+		// Raised from CurrentState when the state read differs from the one last seen (PCubedManager reads it every frame).
 		public static event Action<Status> NetworkStateChanged;
 
 		static Status last_state = ReadState();

@@ -1,13 +1,10 @@
-// Stand-in for the SDK's in-app browser (MelriLor.Core.WebView): records the pages it is asked to show.
+// Stand-in for the SDK's in-app browser (MelriLor.Core.WebView): logs the page it is asked to show.
 using System;
-using System.Collections.Generic;
 
 namespace MelriLor.Core
 {
 	public class WebView
 	{
-		public static List<string> ShownPages = new List<string>();
-
 		public event Action WebViewClosed;
 
 		Uri page;
@@ -23,7 +20,7 @@ namespace MelriLor.Core
 
 		public void Show()
 		{
-			ShownPages.Add(page.ToString());
+			UnityEngine.Debug.Log("[WebView] Show " + page);
 		}
 
 		// Raises WebViewClosed once: the game's handler calls Dispose again.

@@ -1,15 +1,12 @@
-// Stand-in for the SDK's push notification registration (MelriLor.Notifications.PushNotifications): records the registration.
+// Stand-in for the SDK's push notification registration (MelriLor.Notifications.PushNotifications): registers nothing.
 namespace MelriLor.Notifications
 {
 	public class PushNotifications
 	{
 		public static PushNotifications Instance { get; } = new PushNotifications();
 
-		public bool DeviceRegistered { get; private set; }
-
 		public void RegisterDevice()
 		{
-			DeviceRegistered = true;
 		}
 	}
 }

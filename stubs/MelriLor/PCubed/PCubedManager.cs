@@ -12,6 +12,12 @@ namespace MelriLor.PCubed
 	{
 		public static string DataFile { get; set; } = Path.Combine(AppContext.BaseDirectory, "StandIns", "server.json");
 
+		// As the SDK's manager does, the network state is read every frame (NetworkState announces a change).
+		void Update()
+		{
+			_ = NetworkState.CurrentState;
+		}
+
 		// Ready one frame later, with the services.
 		public void Connect(ConnectionConfig config)
 		{

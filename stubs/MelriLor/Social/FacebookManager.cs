@@ -1,5 +1,5 @@
 // Stand-in for the SDK's Facebook sign-in and sharing (MelriLor.Social.FacebookManager): a local Facebook user that
-// signs in, links the game server's user, grants what is asked and records invites and posts. Answers come on a later frame.
+// signs in, links the game server's user, grants what is asked and records and logs invites and posts. Answers come on a later frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,11 +60,13 @@ namespace MelriLor.Social
 		public void AppRequest(FacebookAppRequestConfig config)
 		{
 			AppRequests.Add(config);
+			Debug.Log("[Facebook] App request: " + config.Message);
 		}
 
 		public void TakeScreenShotAndSendToFacebook(string fileName, string message, Rect area, Action onScreenShotTaken, Action<FacebookRequest> callback)
 		{
 			Posts.Add(message);
+			Debug.Log("[Facebook] Post " + fileName + ": " + message);
 			StandInRunner.Later(() =>
 			{
 				onScreenShotTaken();

@@ -1,6 +1,6 @@
 // Stand-in for the SDK's store (MelriLor.Store.StoreManager) over Google Play billing (GoogleIAB): products come from the
 // catalogue file <output>/StandIns/catalogue.json; purchases fail unpaid unless billing pays, and fail for a product owned
-// and not consumed; answers come on a later frame.
+// and not consumed; a consumable's transaction is finished after its purchase; answers come on a later frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +75,10 @@ namespace MelriLor.Store
 				if (PurchaseSucceeded != null)
 				{
 					PurchaseSucceeded(product, receipt, literal_data);
+				}
+				if (product.Consumable)
+				{
+					new StoreTransactionManager().FinishTransaction(new Transaction(productId));
 				}
 			});
 		}

@@ -5,11 +5,16 @@ using UnityEngine;
 
 namespace MelriLor.Core.Storage
 {
-	// Values by key, kept in <persistentDataPath>/profile.json (read at first use): one JSON object of key -> number,
-	// bool or string.
+	// Values by key, kept in <persistentDataPath>/profile.json (read at first use, written on Flush and at quit): one JSON
+	// object of key -> number, bool or string.
 	public static class KeyValueStorage
 	{
 		static Dictionary<string, object> values;
+
+		static KeyValueStorage()
+		{
+			Application.quitting += Flush;
+		}
 
 		public static Value GetValue(string key, Value default_value)
 		{
