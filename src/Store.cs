@@ -61,14 +61,20 @@ public class Store : Singleton<Store>
 		{
 			Log.Debug("Store: Product purchased: " + product.ProductId);
 
-			Singleton<ProfileManager>.Instance.SetAdvertsDisabled(true);
-
-			if (DisableAdsPurchasedEvent != null)
-			{
-				DisableAdsPurchasedEvent();
-			}
+			DisableAds();
 
 			Analytics.ProductPurchasedEvent(product.ProductId, product.Category, product.PriceValue, product.LocalisedPrice, product.CurrencyCode, false, receipt, literalData);
+		}
+	}
+
+	// A purchase or a restore of the disable-adverts product.
+	void DisableAds()
+	{
+		Singleton<ProfileManager>.Instance.SetAdvertsDisabled(true);
+
+		if (DisableAdsPurchasedEvent != null)
+		{
+			DisableAdsPurchasedEvent();
 		}
 	}
 
@@ -97,12 +103,7 @@ public class Store : Singleton<Store>
 
 		if (HasPurchasedDisableAds())
 		{
-			Singleton<ProfileManager>.Instance.SetAdvertsDisabled(true);
-
-			if (DisableAdsPurchasedEvent != null)
-			{
-				DisableAdsPurchasedEvent();
-			}
+			DisableAds();
 		}
 
 		if (RestorePurchasesFinishedEvent != null)
