@@ -62,7 +62,7 @@ namespace FourLetters.Player
 						Application.internetReachability = state == "online" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 						break;
 					case "show":
-						GameObject shown = Find(Word(words, 1), true);
+						GameObject shown = Find(Word(words, 1));
 						if (shown.activeInHierarchy)
 						{
 							Show(shown.transform, ".");
@@ -108,15 +108,14 @@ namespace FourLetters.Player
 			return float.Parse(text, CultureInfo.InvariantCulture);
 		}
 
-		// An object by its path under UI (which may name UI first), else, for show, under a root object; missing objects are
-		// not created.
-		static GameObject Find(string path, bool roots = false)
+		// An object by its path under UI (which may name UI first); missing objects are not created.
+		static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');
-			GameObject found = Walk(GameObject.Find("/UI"), names, names[0] == "UI" ? 1 : 0);
-			if (found == null && roots)
+			GameObject found = GameObject.Find("/UI");
+			for (int i = names[0] == "UI" ? 1 : 0; i < names.Length && found != null; ++i)
 			{
-				found = Walk(GameObject.Find("/" + names[0]), names, 1);
+				found = AnimationEvents.Child(found, names[i]);
 			}
 			if (found == null)
 			{
@@ -125,18 +124,15 @@ namespace FourLetters.Player
 			return found;
 		}
 
-		static GameObject Walk(GameObject node, string[] names, int first)
-		{
-			for (int i = first; i < names.Length && node != null; ++i)
-			{
-				node = AnimationEvents.Child(node, names[i]);
-			}
-			return node;
-		}
-
-		// What a button's click does: the public method on every script of the object, with the argument converted.
+		// What a button's click does: the public method on every script of the object, with the argument converted, or the
+		// object's own SetActive (as a popup's close button does).
 		static void Call(GameObject target, string method_name, string argument)
 		{
+			if (method_name == "SetActive")
+			{
+				target.SetActive((bool)Convert(argument ?? "", typeof(bool)));
+				return;
+			}
 			bool called = false;
 			foreach (MonoBehaviour component in target.GetComponents<MonoBehaviour>())
 			{

@@ -83,7 +83,7 @@ namespace FourLetters.Player
 
 			GameObject brand = Root("BrandCampaignManager", roots);
 			BrandCampaignManager brand_campaign_manager = brand.AddComponent<BrandCampaignManager>();
-			brand_campaign_manager.campaign_upsell = BuildPointsPopup(brand);
+			brand_campaign_manager.campaign_upsell = BuildPointsPopup(ui);
 			brand.AddComponent<ResultsBannerManager>().brand_campaign_manager = brand_campaign_manager;
 
 			RegisterScreenPrefabs();
@@ -219,10 +219,10 @@ namespace FourLetters.Player
 			SetField(tuning, "m_performanceMappings", new[] { standard });
 		}
 
-		// The brand campaign's upsell popup, hidden until the campaign launches it.
-		static MelriLorPointsPopup BuildPointsPopup(GameObject brand)
+		// The brand campaign's upsell popup on the UI, hidden until the campaign launches it; its close button hides it.
+		static MelriLorPointsPopup BuildPointsPopup(GameObject ui)
 		{
-			GameObject popup_object = Child(brand, "CampaignUpsell");
+			GameObject popup_object = Child(ui, "CampaignUpsell");
 			popup_object.SetActive(false);
 			MelriLorPointsPopup popup = popup_object.AddComponent<MelriLorPointsPopup>();
 			Transform t = popup_object.transform;

@@ -89,7 +89,7 @@ namespace FourLetters.Tests
 				if (popup.activeSelf)
 				{
 					popup_games.Add(i);
-					popup.SetActive(false); // as its close button does
+					game.Run("call CampaignUpsell SetActive false"); // its close button
 				}
 			}
 			Assert.Equal(new[] { 1, 6 }, popup_games);
