@@ -81,7 +81,7 @@ namespace FourLetters.Player
 			SetField(selector, "m_productionServer", ScriptableObject.CreateInstance<MelriLor.PCubed.ConnectionConfig>());
 			Root("CrossPromo", roots).AddComponent<MelriLor.CrossPromo.CrossPromo>();
 
-			GameObject brand = Root("BrandCampaignManager", roots);
+			GameObject brand = Child(ui, "BrandCampaignManager");
 			BrandCampaignManager brand_campaign_manager = brand.AddComponent<BrandCampaignManager>();
 			brand_campaign_manager.campaign_upsell = BuildPointsPopup(ui);
 			brand.AddComponent<ResultsBannerManager>().brand_campaign_manager = brand_campaign_manager;

@@ -105,6 +105,8 @@ namespace FourLetters.Tests
 			game.EndGame();
 
 			Assert.Contains("CongratulationsPlusLink/SubText: Vous avez écrit 1 mots Sunrise", game.Show("Menu/GameOver"));
+			game.Run("call BrandCampaignManager OnBrandURLPressed"); // the results banner's link
+			Assert.Equal(new[] { manager.CampaignData.results_banner_url }, Application.OpenedURLs);
 			game.Run("call Menu/GameOver OnButtonPress_Continue", "wait 6");
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, sent => sent.Value.TryGetValue("Impression Type", out object type) && (string)type == "Brand Results Music");
 		});
