@@ -262,7 +262,7 @@ public class AchievementState
 	/// </summary>
 	public bool UpdateCompletionInitialLetter(bool after_match)
 	{
-		if (after_match)
+		if (after_match && completion_string != null)
 		{
 			// Our override of the fraction, as it uses letters, over 26
 			List<string> completion_strings = null;

@@ -340,14 +340,14 @@ public class BrandCampaignManager : MonoBehaviour
 		}
 
 		// These settings were copied from RespawnController.
-		if( campaign_data.upsell_popup_title_string_key != null )
+		if( campaign_data.upsell_popup_title_non_lootsie_string_key != null )
 		{
 			campaign_upsell.SetTitle( campaign_data.upsell_popup_title_non_lootsie_string_key );
 		}
 
 		campaign_upsell.SetLargeImage( campaign_data.campaign_upsell_popup_image );
 
-		if( campaign_data.upsell_popup_bubble_string_key != null )
+		if( campaign_data.upsell_popup_bubble_non_lootsie_string_key != null )
 		{
 			campaign_upsell.SetBubbleText( campaign_data.upsell_popup_bubble_non_lootsie_string_key, null, false );
 		}
@@ -358,7 +358,7 @@ public class BrandCampaignManager : MonoBehaviour
 			string word = campaign_words[ UnityEngine.Random.Range( 0, campaign_words.Count ) ];
 			campaign_upsell.SetExampleWord( word );
 
-			if( campaign_data.upsell_popup_word_subtext_string_key != null )
+			if( campaign_data.upsell_popup_word_subtext_non_lootsie_string_key != null )
 			{
 				campaign_upsell.SetWordSubText( campaign_data.upsell_popup_word_subtext_non_lootsie_string_key, (campaign_words.Count - 1).ToString() );
 			}

@@ -143,7 +143,7 @@ public class GameController : Singleton<GameController>
     {
         if (game_active && !game_paused)
         {
-            if (Input.GetKey(KeyCode.Return))
+            if (Debug.isDebugBuild && Input.GetKey(KeyCode.Return))
             {
                 // debug quick game over
                 GameOver();

@@ -432,7 +432,7 @@ public class MainMenuScreen : UISceneBase
 			}
 			else
 			{
-				leaderboard_panel_target_pos = 1.0f - ((float)(player_index - 2) / (float)(num_displayed_items - 3));
+				leaderboard_panel_target_pos = 1.0f - ((float)(player_index - first_entry - 1) / (float)(num_displayed_items - 3));
 			}
 		}
 

@@ -47,6 +47,11 @@ public class ResultsBannerManager : MonoBehaviour
         GameOverScreen.OnGameOverScreenEntryEvent += OnGameOverScreenEntry;
     }
 
+    void OnDestroy()
+    {
+        GameOverScreen.OnGameOverScreenEntryEvent -= OnGameOverScreenEntry;
+    }
+
     #endregion
 
     #region helpers

@@ -23,6 +23,13 @@ public class SettingsScreen : UISceneBase
 		NetworkState.NetworkStateChanged += OnNetworkStateChanged;
 	}
 
+	void OnDestroy()
+	{
+		Store.Instance.DisableAdsPurchasedEvent -= OnDisableAdsPurchased;
+		Store.Instance.RestorePurchasesFinishedEvent -= OnRestorePurchasesFinished;
+		NetworkState.NetworkStateChanged -= OnNetworkStateChanged;
+	}
+
 	public void OnDisableAdsPurchased()
 	{
 		Log.Debug("Purchased!");

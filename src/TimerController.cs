@@ -67,7 +67,7 @@ public class TimerController : MonoBehaviour {
 		if(transition)
 		{
 			transition_initial_value = timer_change_image.fillAmount;
-			if(transition_initial_value > timer_change_image.fillAmount)
+			if(transition_initial_value > fraction)
 			{
 				timer_image.fillAmount = fraction;
 				timer_bonus_image.fillAmount = fraction;

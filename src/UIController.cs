@@ -482,6 +482,10 @@ public class UIController : Singleton<UIController>
 		if( current_tip_index == -1 )
 		{
 			current_tip_index = UnityEngine.Random.Range( 0, NumTips );
+			if( current_tip_index == FacebookTipIndex && Singleton<ProfileManager>.Instance.IsFacebookAuthenticated() )
+			{
+				++current_tip_index;
+			}
 		}
 		else
 		{

@@ -86,10 +86,10 @@ namespace FourLetters.Tests
 			Run("wait 1");
 		}
 
-		// Ends the game in play (the debug Return key) and waits for the game over screen.
+		// Lets the game in play run out of time (at most the 30 s of a full timer) and waits for the game over screen.
 		public void EndGame()
 		{
-			Run("key Return", "wait 4");
+			Run("wait 30", "wait 4");
 		}
 
 		// The Play button of the main menu.

@@ -89,7 +89,8 @@ namespace FourLetters.Tests
 			Assert.Equal(0, OverallStatsTracker.Instance.StatGameCount);
 		});
 
-		// Job 3: the timer runs out; the game is finalised and the game over screen shows the score and the last letters' word.
+		// Job 3: the timer runs out (the debug Return key doesn't end a release build's game); the game is finalised and the
+		// game over screen shows the score and the last letters' word.
 		[Fact]
 		public void TimerRunningOutEndsTheGameAndGameOverShowsTheScoreAndExampleWord() => App.Run(() =>
 		{
@@ -97,6 +98,8 @@ namespace FourLetters.Tests
 			game.PlayTutorial();
 			game.Spell(game.Answer);
 			string example = GameController.Instance.GetLastEntry().GetLeastObscureWordNonEdgy().letters;
+			game.Run("key Return", "wait 1");
+			Assert.DoesNotContain(UnityEngine.Analytics.Analytics.SentEvents, e => e.Key == "Game End");
 
 			string screen = game.Run("wait 40", "show Menu/GameOver");
 
