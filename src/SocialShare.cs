@@ -17,12 +17,12 @@ public class SocialShare
 			GameObject.DontDestroyOnLoad(s_gameObject);
 		}
 		
-		AndroidJavaClass intentClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = intentClass.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent",("android.intent.action.SEND"));
+		using AndroidJavaClass intentClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject currentActivity = intentClass.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent",("android.intent.action.SEND"));
 		intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", twitter_message + " " + app_url);
-		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + image_path);
+		using AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+		using AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + image_path);
 		intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.STREAM", uriObject);
 		intent.Call<AndroidJavaObject>("setType", "image/png");
 		currentActivity.Call("startActivity", intent.CallStatic<AndroidJavaObject>("createChooser", intent, "Share"));

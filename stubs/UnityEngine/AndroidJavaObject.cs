@@ -1,10 +1,11 @@
 // Stand-in for Unity's Android bridge: records the share intent that the scripts build; starting its chooser
 // records the intent and, on the next frame, answers "SocialShareListener" with OnPostSent("android") as the share would.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		const string ExtraIntent = "android.intent.extra.INTENT";
 
@@ -61,6 +62,11 @@ namespace UnityEngine
 				result = new AndroidJavaObject("android.net.Uri", args[0]);
 			}
 			return (ReturnType)(object)result;
+		}
+
+		// Stand-in: no Java reference to release.
+		public void Dispose()
+		{
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
