@@ -6,7 +6,7 @@ using Xunit;
 
 namespace FourLetters.Tests
 {
-	// The rules jobs 2, 3 and 7 rest on: pool selection, tier unlocking, the rolling average and days in a row.
+	// The rules that play rests on: pool selection, tier unlocking, the rolling average and days in a row.
 	public class PlayRuleTests
 	{
 		// GameController.SelectNewEntry's pools [min, max] per stage (words below DifficultyWordBounds1, 2, 3, 4, beyond),

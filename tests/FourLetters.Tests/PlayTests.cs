@@ -7,10 +7,10 @@ using Xunit;
 
 namespace FourLetters.Tests
 {
-	// Jobs 1, 2, 3, 5, 6, 7 and 20 of JOBS.md, played through the scene as the player builds it.
+	// The game and its screens, played through the scene as the player builds it.
 	public class PlayTests
 	{
-		// Job 1: a fresh start shows the tutorial's letters; spelling PLAY completes it, play goes on, and the next start
+		// A fresh start shows the tutorial's letters; spelling PLAY completes it, play goes on, and the next start
 		// opens the main menu.
 		[Fact]
 		public void TutorialIsPlayedAndSavedSoTheNextStartOpensTheMainMenu()
@@ -37,7 +37,7 @@ namespace FourLetters.Tests
 			}, folder);
 		}
 
-		// Job 2: a slow word scores 1 and refills the timer; quick words add the combo; a wrong word breaks it.
+		// A slow word scores 1 and refills the timer; quick words add the combo; a wrong word breaks it.
 		[Fact]
 		public void CorrectWordScoresAndRefillsTheTimerWrongWordBreaksTheComboSpeedBonusMultiplies() => App.Run(() =>
 		{
@@ -65,7 +65,7 @@ namespace FourLetters.Tests
 			Assert.Equal(8, GameController.Instance.GetScore());
 		});
 
-		// Job 2: a held touch dragged from a cross letter across others selects each letter it crosses.
+		// A held touch dragged from a cross letter across others selects each letter it crosses.
 		[Fact]
 		public void ADragWithAHeldTouchSelectsTheLettersItCrosses() => App.Run(() =>
 		{
@@ -75,7 +75,7 @@ namespace FourLetters.Tests
 			Assert.Equal("Letter0/Filled/Text: P\nLetter1/Filled/Text: L\nLetter2/Filled/Text: A\n", game.Show("Menu/Game/Word"));
 		});
 
-		// Job 2: quitting asks to confirm, then returns to the main menu without counting the game.
+		// Quitting asks to confirm, then returns to the main menu without counting the game.
 		[Fact]
 		public void QuitAsksToConfirmAndReturnsToTheMainMenu() => App.Run(() =>
 		{
@@ -89,7 +89,7 @@ namespace FourLetters.Tests
 			Assert.Equal(0, OverallStatsTracker.Instance.StatGameCount);
 		});
 
-		// Job 3: the timer runs out (the debug Return key doesn't end a release build's game); the game is finalised and the
+		// The timer runs out (the debug Return key doesn't end a release build's game); the game is finalised and the
 		// game over screen shows the score and the last letters' word.
 		[Fact]
 		public void TimerRunningOutEndsTheGameAndGameOverShowsTheScoreAndExampleWord() => App.Run(() =>
@@ -112,7 +112,7 @@ namespace FourLetters.Tests
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, e => e.Key == "Game End");
 		});
 
-		// Job 5: the word spelled is listed under all, collected and its letter; the pages turn.
+		// The word spelled is listed under all, collected and its letter; the pages turn.
 		[Fact]
 		public void DictionaryListsAWordSpelledInTheGameWithItsFiltersAndPages() => App.Run(() =>
 		{
@@ -136,7 +136,7 @@ namespace FourLetters.Tests
 			Assert.All(letter, listed => Assert.Equal(word[0], listed[0]));
 		});
 
-		// Job 6: viewing a collected word's definition highlights it in the example and clears its new badge, for good.
+		// Viewing a collected word's definition highlights it in the example and clears its new badge, for good.
 		[Fact]
 		public void DefinitionPopupHighlightsTheWordAndClearsItsNewBadgeForGood()
 		{
@@ -166,7 +166,7 @@ namespace FourLetters.Tests
 			}, folder);
 		}
 
-		// Job 7: a speed bonus of x5 completes Speed Demon; it shows complete under the normal filter, not the secret
+		// A speed bonus of x5 completes Speed Demon; it shows complete under the normal filter, not the secret
 		// one, and leaving the screen clears its new flag.
 		[Fact]
 		public void AchievementCompletesAfterAGameAndShowsUnderItsFilter() => App.Run(() =>
@@ -191,7 +191,7 @@ namespace FourLetters.Tests
 			Assert.True(state.IsComplete());
 		});
 
-		// Job 20: the music's third channel comes in after 20 words, and the music fades to its base channel at game over;
+		// The music's third channel comes in after 20 words, and the music fades to its base channel at game over;
 		// the background turns blue for the disable-adverts upsell and red again on the main menu.
 		[Fact]
 		public void MusicIntensityRisesWithTheWordCountAndFadesAtGameOverAndTheBackgroundFollowsTheScreens() => App.Run(folder =>

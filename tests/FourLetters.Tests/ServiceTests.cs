@@ -71,7 +71,7 @@ namespace FourLetters.Tests
 			Assert.False(ProfileManager.Instance.ShouldShowInterstitialAdvert());
 		});
 
-		// Job 16: the campaign popup comes after the first campaign game, then after 5 games (3 x 1.5); the banner speaks
+		// The campaign popup comes after the first campaign game, then after 5 games (3 x 1.5); the banner speaks
 		// the language in use, and its results music stops on the main menu.
 		[Fact]
 		public void TheCampaignPopupComesEveryFewGamesAndTheResultsBannerShowsTheWordsSpelled() => App.Run(() =>
@@ -111,7 +111,7 @@ namespace FourLetters.Tests
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, sent => sent.Value.TryGetValue("Impression Type", out object type) && (string)type == "Brand Results Music");
 		});
 
-		// Job 19: billing pays (the test's own call); a consumable product's transaction is finished after its purchase,
+		// Billing pays (the test's own call); a consumable product's transaction is finished after its purchase,
 		// so it can be bought again.
 		[Fact]
 		public void AConsumableProductIsFinishedAfterItsPurchaseAndCanBeBoughtAgain() => App.Run(() =>
