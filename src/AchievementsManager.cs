@@ -368,45 +368,45 @@ public class AchievementsManager : Singleton<AchievementsManager>
 	{
 		StringTableData stringTableData = Database.Instance.GetData<StringTableData>();
 
-		var title_substring = complete ? achievementData.complete_string_id : achievementData.incomplete_string_id;
+		var string_id = complete ? achievementData.complete_string_id : achievementData.incomplete_string_id;
 
 		if (achievementData.type == AchievementType.DictionaryCompletion)
 		{
-			return stringTableData.TranslateWithParameter(title_substring, achievementData.integer_data / 100.0f);
+			return stringTableData.TranslateWithParameter(string_id, achievementData.integer_data / 100.0f);
 		}
 		else if (achievementData.type == AchievementType.AverageScore)
 		{
-			return stringTableData.TranslateWithParameter(title_substring, achievementData.integer_data, 5);
+			return stringTableData.TranslateWithParameter(string_id, achievementData.integer_data, 5);
 		}
 		else if (achievementData.type == AchievementType.WordCompletion)
 		{
-			return stringTableData.TranslateWithParameter(title_substring, achievementData.integer_data, achievementData.string_data);
+			return stringTableData.TranslateWithParameter(string_id, achievementData.integer_data, achievementData.string_data);
 		}
 		else
 		{
-			return stringTableData.TranslateWithParameter(title_substring, achievementData.integer_data);
+			return stringTableData.TranslateWithParameter(string_id, achievementData.integer_data);
 		}
 	}
 
 	public string LocalisedAchievementString(string languageName, AchievementData achievementData, bool complete)
 	{
-		var title_substring = complete ? achievementData.complete_string_id : achievementData.incomplete_string_id;
+		var string_id = complete ? achievementData.complete_string_id : achievementData.incomplete_string_id;
 
 		if (achievementData.type == AchievementType.DictionaryCompletion)
 		{
-			return StringTableData.TranslateInLanguageWithParameter(languageName, title_substring, achievementData.integer_data / 100.0f);
+			return StringTableData.TranslateInLanguageWithParameter(languageName, string_id, achievementData.integer_data / 100.0f);
 		}
 		else if (achievementData.type == AchievementType.AverageScore)
 		{
-			return StringTableData.TranslateInLanguageWithParameter(languageName, title_substring, achievementData.integer_data, 5);
+			return StringTableData.TranslateInLanguageWithParameter(languageName, string_id, achievementData.integer_data, 5);
 		}
 		else if (achievementData.type == AchievementType.WordCompletion)
 		{
-			return StringTableData.TranslateInLanguageWithParameter(languageName, title_substring, achievementData.integer_data, achievementData.string_data);
+			return StringTableData.TranslateInLanguageWithParameter(languageName, string_id, achievementData.integer_data, achievementData.string_data);
 		}
 		else
 		{
-			return StringTableData.TranslateInLanguageWithParameter(languageName, title_substring, achievementData.integer_data);
+			return StringTableData.TranslateInLanguageWithParameter(languageName, string_id, achievementData.integer_data);
 		}
 	}
 

@@ -54,18 +54,18 @@ public class AchievementsScreenItem : MonoBehaviour
         {
             UILocalise text = transform.Find("Body").gameObject.GetComponent<UILocalise>();
 
-            var teststring = achievement_state.IsComplete() ? achievement_state.achievement_data.complete_string_id : achievement_state.achievement_data.incomplete_string_id;
+            var body_string_id = achievement_state.IsComplete() ? achievement_state.achievement_data.complete_string_id : achievement_state.achievement_data.incomplete_string_id;
             if (value_0 != string.Empty && value_1 != string.Empty)
             {
-                text.SetKeyWithArgs(teststring, value_0, value_1);
+                text.SetKeyWithArgs(body_string_id, value_0, value_1);
             }
             else if (value_0 != string.Empty)
             {
-                text.SetKeyWithArgs(teststring, value_0);
+                text.SetKeyWithArgs(body_string_id, value_0);
             }
             else
             {
-                text.SetKey(teststring);
+                text.SetKey(body_string_id);
             }
         }
     }

@@ -57,12 +57,12 @@ public class AdManager : Singleton<AdManager>
         }
     }
 
-    private void InterstitialFinished(Interstitial return_object)
+    private void InterstitialFinished(Interstitial finished_interstitial)
 	{
         AudioListener.volume = 1;
 
         ShowBanner();
-        if (return_object != null)
+        if (finished_interstitial != null)
         {
             if (EventInterstitialAdvertFinished != null)
                 EventInterstitialAdvertFinished.Invoke();

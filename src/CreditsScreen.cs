@@ -81,11 +81,11 @@ public class CreditsScreen : UISceneBase
 		{
 			long userID = Singleton<ProfileManager>.Instance.GetUserID();
 			m_pCubedFooter.SetActive(userID > 0);
-			UILocalise locationText = m_pCubedFooter.transform.Find("Text").gameObject.GetComponent<UILocalise>();
-			if(locationText != null)
+			UILocalise userIDText = m_pCubedFooter.transform.Find("Text").gameObject.GetComponent<UILocalise>();
+			if(userIDText != null)
 			{
-				locationText.SetKeyWithArgs(locationText.Key, new object[]{userID});
-				locationText.OnLocalize();
+				userIDText.SetKeyWithArgs(userIDText.Key, new object[]{userID});
+				userIDText.OnLocalize();
 			}
 		}
 	}

@@ -96,17 +96,17 @@ public class DebugScreen : UISceneBase
 
     private void RefreshButtonStates()
 	{
-		Animator toggle1 = base.transform.Find("ScrollRect/Content/SlowGameTimerItem/ToggleButton").gameObject.GetComponent<Animator>();
-		toggle1.SetBool("on", Singleton<GameController>.Instance.m_DebugSlowTimer);
+		Animator slow_timer_toggle = base.transform.Find("ScrollRect/Content/SlowGameTimerItem/ToggleButton").gameObject.GetComponent<Animator>();
+		slow_timer_toggle.SetBool("on", Singleton<GameController>.Instance.m_DebugSlowTimer);
 
-		Animator toggle2 = base.transform.Find("ScrollRect/Content/EasyBonusesItem/ToggleButton").gameObject.GetComponent<Animator>();
-		toggle2.SetBool("on", Singleton<GameController>.Instance.m_DebugEasyBonuses);
+		Animator easy_bonuses_toggle = base.transform.Find("ScrollRect/Content/EasyBonusesItem/ToggleButton").gameObject.GetComponent<Animator>();
+		easy_bonuses_toggle.SetBool("on", Singleton<GameController>.Instance.m_DebugEasyBonuses);
 
-		Animator toggle3 = base.transform.Find("ScrollRect/Content/LOCDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
-		toggle3.SetBool("on", Singleton<UIController>.Instance.IsLOCDebugModeEnabled());
+		Animator loc_debug_toggle = base.transform.Find("ScrollRect/Content/LOCDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
+		loc_debug_toggle.SetBool("on", Singleton<UIController>.Instance.IsLOCDebugModeEnabled());
 
-        Animator toggle4 = base.transform.Find("ScrollRect/Content/AchievementsDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
-        toggle4.SetBool("on", Singleton<UIController>.Instance.IsAchievementDebugModeEnabled());
+        Animator achievements_debug_toggle = base.transform.Find("ScrollRect/Content/AchievementsDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
+        achievements_debug_toggle.SetBool("on", Singleton<UIController>.Instance.IsAchievementDebugModeEnabled());
 
         bool all_words_are_sponsored = false;
 		bool all_words_are_lootsie = false;
@@ -121,10 +121,10 @@ public class DebugScreen : UISceneBase
 			}
 		}
 
-		Animator toggle5 = base.transform.Find("ScrollRect/Content/BrandDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
-		toggle5.SetBool("on", all_words_are_sponsored);
+		Animator brand_debug_toggle = base.transform.Find("ScrollRect/Content/BrandDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
+		brand_debug_toggle.SetBool("on", all_words_are_sponsored);
 
-		Animator toggle6 = base.transform.Find("ScrollRect/Content/LootsieDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
-		toggle6.SetBool("on", all_words_are_lootsie);
+		Animator lootsie_debug_toggle = base.transform.Find("ScrollRect/Content/LootsieDebugItem/ToggleButton").gameObject.GetComponent<Animator>();
+		lootsie_debug_toggle.SetBool("on", all_words_are_lootsie);
 	}
 }

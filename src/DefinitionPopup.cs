@@ -43,9 +43,9 @@ public class DefinitionPopup : UISceneBase
             to_destroy.Add(word_container.transform.GetChild(i).gameObject);
         }
 
-        foreach (GameObject i in to_destroy)
+        foreach (GameObject child in to_destroy)
         {
-            Destroy(i);
+            Destroy(child);
         }
 
         other_words = null;
@@ -68,14 +68,14 @@ public class DefinitionPopup : UISceneBase
 
         other_words = new List<GameObject>();
 
-        foreach (DictionaryManager.SingleWord i in current_entry.words)
+        foreach (DictionaryManager.SingleWord word in current_entry.words)
         {
-            if (i == current_word)
+            if (word == current_word)
             {
                 continue;
             }
 
-            if (i.classification != DictionaryManager.WordClassification.Normal)
+            if (word.classification != DictionaryManager.WordClassification.Normal)
             {
                 continue;
             }
@@ -105,20 +105,20 @@ public class DefinitionPopup : UISceneBase
 
     void Refresh()
     {
-		GameObject textObject1 = base.transform.Find("Panel/Word").gameObject;
-		Text word_text = textObject1.GetComponent<Text>();
+		GameObject word_text_object = base.transform.Find("Panel/Word").gameObject;
+		Text word_text = word_text_object.GetComponent<Text>();
 
 		word_text.text = current_word.letters;
 
-		GameObject textObject2 = base.transform.Find("Panel/Definition").gameObject;
-		Text definition_text = textObject2.GetComponent<Text>();
+		GameObject definition_text_object = base.transform.Find("Panel/Definition").gameObject;
+		Text definition_text = definition_text_object.GetComponent<Text>();
 
 		definition_text.text = current_word.definition;
 
 		// Highlight the word in the example
 
-		GameObject textObject3 = base.transform.Find("Panel/Example").gameObject;
-		Text example_text = textObject3.GetComponent<Text>();
+		GameObject example_text_object = base.transform.Find("Panel/Example").gameObject;
+		Text example_text = example_text_object.GetComponent<Text>();
 
 		string example = current_word.example;
 

@@ -15,10 +15,10 @@ public class DefinitionWordItem : MonoBehaviour
             unspelledObject.SetActive(false);
             spelledObject.SetActive(true);  
 
-            GameObject textObject1 = spelledObject.transform.Find("Word").gameObject;
-            Text text1 = textObject1.GetComponent<Text>();
+            GameObject wordObject = spelledObject.transform.Find("Word").gameObject;
+            Text wordText = wordObject.GetComponent<Text>();
 
-            text1.text = current_word.letters;
+            wordText.text = current_word.letters;
 
             GameObject badgeObject = spelledObject.transform.Find("NewBadge").gameObject;
             if (!current_word.definition_viewed)

@@ -28,7 +28,7 @@ public class GameOverScreen : UISceneBase
         GameController game_controller = Singleton<GameController>.Instance;
         last_entry = game_controller.GetLastEntry();
 
-        UILocalise topWord = transform.Find("ExampleWord/LabelBottomMask/LabelBottom").gameObject.GetComponent<UILocalise>();
+        UILocalise other_words_label = transform.Find("ExampleWord/LabelBottomMask/LabelBottom").gameObject.GetComponent<UILocalise>();
         example_word = last_entry.GetLeastObscureWordNonEdgy();
 
         for(int i = 0; i < 4; i++)
@@ -39,21 +39,21 @@ public class GameOverScreen : UISceneBase
 
         if(last_entry.words.Count == 1)
         {
-            topWord.gameObject.SetActive(false);
-            topWord.SetKey(string.Empty);
+            other_words_label.gameObject.SetActive(false);
+            other_words_label.SetKey(string.Empty);
         }
         else if(last_entry.words.Count == 2)
         {
-            topWord.gameObject.SetActive(true);
-            topWord.SetKey("ID_GAMEOVER_OR_ONE_OTHER_WORD");
+            other_words_label.gameObject.SetActive(true);
+            other_words_label.SetKey("ID_GAMEOVER_OR_ONE_OTHER_WORD");
         }
         else
         {
-            topWord.gameObject.SetActive(true);
-            topWord.SetKeyWithArgs("ID_GAMEOVER_OR_OTHER_WORDS", last_entry.words.Count - 1);
+            other_words_label.gameObject.SetActive(true);
+            other_words_label.SetKeyWithArgs("ID_GAMEOVER_OR_OTHER_WORDS", last_entry.words.Count - 1);
         }
 
-        topWord.OnLocalize();
+        other_words_label.OnLocalize();
 
         AchievementsManager achievements_manager = Singleton<AchievementsManager>.Instance;
         newly_complete_achievements = achievements_manager.GetNewlyCompleteAchievements();

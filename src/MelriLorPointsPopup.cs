@@ -77,19 +77,19 @@ public class MelriLorPointsPopup : MonoBehaviour
 
     public void SetExampleWord(string word)
     {
-        List<List<Text>> text = new List<List<Text>>();
+        List<List<Text>> letter_texts = new List<List<Text>>();
 
         for (int i = 0; i < 4; i++)
         {
-            List<Text> l = new List<Text>();
-            l.Add(gameObject.transform.Find(string.Format("ClueHolder/LetterHolder/Letter{0}/Text", (i + 1).ToString("D2"))).gameObject.GetComponent<Text>());
-            l.Add(gameObject.transform.Find(string.Format("ClueHolderLarge/LetterHolder/Letter{0}/Text", (i + 1).ToString("D2"))).gameObject.GetComponent<Text>());
-            text.Add(l);
+            List<Text> texts = new List<Text>();
+            texts.Add(gameObject.transform.Find(string.Format("ClueHolder/LetterHolder/Letter{0}/Text", (i + 1).ToString("D2"))).gameObject.GetComponent<Text>());
+            texts.Add(gameObject.transform.Find(string.Format("ClueHolderLarge/LetterHolder/Letter{0}/Text", (i + 1).ToString("D2"))).gameObject.GetComponent<Text>());
+            letter_texts.Add(texts);
         }
 
-        for (int i = 0; i < text.Count; i++)
+        for (int i = 0; i < letter_texts.Count; i++)
         {
-            foreach (var t in text[i])
+            foreach (var t in letter_texts[i])
             {
                 if (t != null)
                 {

@@ -17,8 +17,8 @@ public class SocialShare
 			GameObject.DontDestroyOnLoad(s_gameObject);
 		}
 		
-		using AndroidJavaClass intentClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		using AndroidJavaObject currentActivity = intentClass.GetStatic<AndroidJavaObject>("currentActivity");
+		using AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 		using AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent",("android.intent.action.SEND"));
 		intent.Call<AndroidJavaObject>("putExtra", "android.intent.extra.TEXT", twitter_message + " " + app_url);
 		using AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");

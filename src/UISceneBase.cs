@@ -75,9 +75,9 @@ public class UISceneBase : MonoBehaviour
 				continue;
 			}
 
-			Button really_back = back.GetComponent<Button>();
+			Button back_button = back.GetComponent<Button>();
 			PointerEventData eventData = new PointerEventData( EventSystem.current );
-			ExecuteEvents.Execute( really_back.gameObject, eventData, ExecuteEvents.pointerClickHandler );
+			ExecuteEvents.Execute( back_button.gameObject, eventData, ExecuteEvents.pointerClickHandler );
 		}
 	}
 }

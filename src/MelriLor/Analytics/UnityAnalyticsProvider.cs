@@ -10,8 +10,8 @@ namespace MelriLor.Analytics
 {
     public class UnityAnalyticsProvider : AnalyticsProvider
     {
-        readonly Dictionary<string, string> s_keyReplacements = new Dictionary<string, string>();
-        readonly HashSet<string> s_keysToSkip = new HashSet<string>() { "Receipt" };
+        readonly Dictionary<string, string> keyReplacements = new Dictionary<string, string>();
+        readonly HashSet<string> keysToSkip = new HashSet<string>() { "Receipt" };
 
         public UnityAnalyticsProvider()
         { }
@@ -32,11 +32,11 @@ namespace MelriLor.Analytics
                 string nextKey = kv.Key;
 
                 // don't send on some keys
-                if (s_keysToSkip.Contains(nextKey))
+                if (keysToSkip.Contains(nextKey))
                     continue;
 
                 // Fix keys to remove restricted characters
-                if (!s_keyReplacements.TryGetValue(kv.Key, out nextKey))
+                if (!keyReplacements.TryGetValue(kv.Key, out nextKey))
                 {
                     nextKey = kv.Key;
                 }
