@@ -276,9 +276,9 @@ public class AchievementState
 			}
 
 			List<char> completion_chars = new List<char>();
-			foreach(string char_string in completion_strings)
+			foreach(string letter in completion_strings)
 			{
-				completion_chars.Add(char_string[0]);
+				completion_chars.Add(letter[0]);
 			}
 
 			List<string> words_solved = GameStatsTracker.Instance.GetNewWordsSolved();
@@ -324,9 +324,9 @@ public class AchievementState
 			}
 
 			List<string> completion_strings = new List<string>();
-			foreach (char char_string in current_letters)
+			foreach (char letter in current_letters)
 			{
-				completion_strings.Add(char_string.ToString());
+				completion_strings.Add(letter.ToString());
 			}
 
 			completion_string = string.Join(",", completion_strings.ToArray());
@@ -349,7 +349,7 @@ public class AchievementState
 	public bool UpdateCompletionWordCompletion()
 	{
 		int num_words_spelt = 0;
-		int num_words_total = 0;
+		int num_words_unspelt = 0;
 		List<string> words_list = new List<string>();
 		foreach (DictionaryManager.SingleWord singleWord in dictionary_entry.words)
 		{
@@ -362,15 +362,15 @@ public class AchievementState
 				}
 				else
 				{
-					num_words_total++;
+					num_words_unspelt++;
 				}
 			}
 		}
 		completion_int = num_words_spelt;
 		completion_string = string.Join(",", words_list.ToArray());
-		completion_fraction = (float)num_words_spelt / ((float)num_words_spelt + (float)num_words_total);
+		completion_fraction = (float)num_words_spelt / ((float)num_words_spelt + num_words_unspelt);
 
-		if (num_words_total == 0)
+		if (num_words_unspelt == 0)
 		{
 			SetNewlyComplete();
 			return true;
@@ -383,10 +383,10 @@ public class AchievementState
 	/// </summary>
 	public bool UpdateCompletionSecretCollection(bool after_match)
 	{
-		bool is_edgy = achievement_data.id == "secret_edgy";
+		bool is_edgy = achievement_data.id == AchievementsManager.EdgyAchievementID;
 
 		int num_words_spelt = 0;
-		int num_words_total = 0;
+		int num_words_unspelt = 0;
 		List<string> words_list = new List<string>();
 		foreach (DictionaryManager.SingleWord singleWord in dictionary_words)
 		{
@@ -399,15 +399,15 @@ public class AchievementState
 				}
 				else
 				{
-					num_words_total++;
+					num_words_unspelt++;
 				}
 			}
 		}
 		completion_int = num_words_spelt;
 		completion_string = string.Join(",", words_list.ToArray());
-		completion_fraction = (float)num_words_spelt / ((float)num_words_spelt + (float)num_words_total);
+		completion_fraction = (float)num_words_spelt / ((float)num_words_spelt + num_words_unspelt);
 
-		if (num_words_total == 0)
+		if (num_words_unspelt == 0)
 		{
 			SetNewlyComplete();
 			return true;

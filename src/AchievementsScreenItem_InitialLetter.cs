@@ -26,22 +26,22 @@ public class AchievementsScreenItem_InitialLetter : AchievementsScreenItem
 
 
 
-        for (int rows = 0; rows < 3; ++rows)
+        for (int rowIndex = 0; rowIndex < 3; ++rowIndex)
         {
-            GameObject row = transform.Find("Lines/ValueLine" + rows).gameObject;
+            GameObject row = transform.Find("Lines/ValueLine" + rowIndex).gameObject;
 
-            int baseLetter = rows * 9;
+            int firstLetterIndex = rowIndex * 9;
             for (int i = 0; i < 9; ++i)
             {
                 GameObject line_item = row.transform.Find("Value" + i).gameObject;
 
-                int thisLetter = baseLetter + i;
-                if (thisLetter < "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Length)
+                int letterIndex = firstLetterIndex + i;
+                if (letterIndex < GameDefines.Alphabet.Length)
                 {
                     line_item.SetActive(true);
 
                     UnityEngine.UI.Text text = line_item.GetComponent<UnityEngine.UI.Text>();
-                    string letter = "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(thisLetter, 1);
+                    string letter = GameDefines.Alphabet.Substring(letterIndex, 1);
                     text.text = letter;
 
                     if (achievement_state.IsComplete())

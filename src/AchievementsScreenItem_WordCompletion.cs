@@ -34,7 +34,7 @@ public class AchievementsScreenItem_WordCompletion : AchievementsScreenItem
         }
 
 		// We'll only ever show up to four values in one line
-		GameObject value_line_gameobjet = transform.Find("Lines/ValueLine0").gameObject;
+		GameObject value_line_gameobject = transform.Find("Lines/ValueLine0").gameObject;
 		GameObject complete_line_gameobject = transform.Find("Lines/Complete").gameObject;
 		int num_value_lines = (int)Mathf.Ceil(target_words.Count / (float)NumValuesPerLine);
 		List<GameObject> value_lines = new List<GameObject>();
@@ -42,9 +42,9 @@ public class AchievementsScreenItem_WordCompletion : AchievementsScreenItem
 		{
 			GameObject new_line = null;
 			if(i == 0)
-				new_line = value_line_gameobjet;
+				new_line = value_line_gameobject;
 			else
-				new_line = Instantiate(value_line_gameobjet);
+				new_line = Instantiate(value_line_gameobject);
 			value_lines.Add(new_line);
 			new_line.transform.SetParent(transform.Find("Lines"));
 		}
@@ -96,29 +96,29 @@ public class AchievementsScreenItem_WordCompletion : AchievementsScreenItem
 				{
 					value_gameobject.SetActive(true);
 
-					Text text_text = value_gameobject.GetComponent<Text>();
+					Text value_text = value_gameobject.GetComponent<Text>();
 					string censored_target_word = target_words[target_words_index];
 
 					// Edgy word is always censored
-					if(achievement_state.achievement_data.id == "secret_edgy")
+					if(achievement_state.achievement_data.id == AchievementsManager.EdgyAchievementID)
 					{
 						censored_target_word = "****";
 					}
 
 					if(achievement_state.IsComplete())
 					{
-						text_text.color = colour_complete;
-						text_text.text = censored_target_word;
+						value_text.color = colour_complete;
+						value_text.text = censored_target_word;
 					}
 					else if (collected_words.Contains(target_words[target_words_index]))
 					{
-						text_text.color = colour_collected;
-						text_text.text = censored_target_word;
+						value_text.color = colour_collected;
+						value_text.text = censored_target_word;
 					}
 					else
 					{
-						text_text.color = colour_uncollected;
-						text_text.text = "????";
+						value_text.color = colour_uncollected;
+						value_text.text = "????";
 					}
 				}
 				else

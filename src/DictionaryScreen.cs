@@ -68,10 +68,10 @@ public class DictionaryScreen : UISceneBase
 				entry.SetActive(true);
 
 				int sorted_entry_index = first_entry_index + index;
-				DictionaryWordItem dictionary_entry = entry.GetComponent<DictionaryWordItem>();
+				DictionaryWordItem word_item = entry.GetComponent<DictionaryWordItem>();
 
-				dictionary_entry.SetWord(filtered_dictionary[sorted_entry_index].entry, filtered_dictionary[sorted_entry_index].word);
-				dictionary_entry.Refresh();
+				word_item.SetWord(filtered_dictionary[sorted_entry_index].entry, filtered_dictionary[sorted_entry_index].word);
+				word_item.Refresh();
 			}
 		}
 	}
@@ -219,7 +219,7 @@ public class DictionaryScreen : UISceneBase
 
 		// Set up the page controls
 		current_page_index = 0;
-		page_count = Mathf.CeilToInt((float)filtered_dictionary.Count / (float)num_entries_per_page);
+		page_count = Mathf.CeilToInt((float)filtered_dictionary.Count / num_entries_per_page);
 	}
 
 	void PopulateScreen()
@@ -254,10 +254,10 @@ public class DictionaryScreen : UISceneBase
 				entry.SetActive(true);
 
 				int sorted_entry_index = first_entry_index + i;
-				DictionaryWordItem dictionary_entry = entry.GetComponent<DictionaryWordItem>();
+				DictionaryWordItem word_item = entry.GetComponent<DictionaryWordItem>();
 
-				dictionary_entry.SetWord(filtered_dictionary[sorted_entry_index].entry, filtered_dictionary[sorted_entry_index].word);
-				dictionary_entry.Refresh();
+				word_item.SetWord(filtered_dictionary[sorted_entry_index].entry, filtered_dictionary[sorted_entry_index].word);
+				word_item.Refresh();
 			}
 		}
 
@@ -281,11 +281,11 @@ public class DictionaryScreen : UISceneBase
 		// Update header info
 		DictionaryManager dictionary_manager = DictionaryManager.Instance;
 		int num_user_words;
-		int num_total_words;
+		int num_locked_words;
 
-		dictionary_manager.GetOverallStats(out num_user_words, out num_total_words);
+		dictionary_manager.GetOverallStats(out num_user_words, out num_locked_words);
 
-		int num_total_classified = num_user_words + num_total_words;
+		int num_total_classified = num_user_words + num_locked_words;
 
 		Text completed = transform.Find("Header/completed_amount").gameObject.GetComponent<Text>();
 		completed.text = string.Format("{0}/{1}", num_user_words.ToString("N0"), num_total_classified.ToString("N0"));
@@ -313,13 +313,13 @@ public class DictionaryScreen : UISceneBase
 			UnityEngine.Object.Destroy(child);
 		}
 
-		string letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+		string letters = GameDefines.Alphabet;
 		for (int i = 0; i < letters.Length; i++)
 		{
 			GameObject entry = UnityEngine.Object.Instantiate(prefab_filterEntry);
-			DictionaryFilterItem dictionary_entry = entry.GetComponent<DictionaryFilterItem>();
-			dictionary_entry.SetLetter(letters.Substring(i, 1).ToCharArray()[0]);
-			dictionary_entry.Refresh();
+			DictionaryFilterItem filter_item = entry.GetComponent<DictionaryFilterItem>();
+			filter_item.SetLetter(letters.Substring(i, 1).ToCharArray()[0]);
+			filter_item.Refresh();
 			entry.transform.SetParent(filter_container_object.transform);
 			entry.transform.localScale = new Vector3(1, 1, 1);
 		}
@@ -327,8 +327,8 @@ public class DictionaryScreen : UISceneBase
 
 	public void OnButton_ShowFilter()
 	{
-		GameObject scroll_object = transform.Find("FilterPopup/Panel/ScrollRect").gameObject;
-		ScrollRect scroll_rect = scroll_object.GetComponent<ScrollRect>();
+		GameObject filter_scroll_object = transform.Find("FilterPopup/Panel/ScrollRect").gameObject;
+		ScrollRect scroll_rect = filter_scroll_object.GetComponent<ScrollRect>();
 		scroll_rect.verticalNormalizedPosition = 1;
 		Canvas.ForceUpdateCanvases();
 

@@ -94,7 +94,7 @@ public class SocialShareScreen : UISceneBase {
     }
 
     private GameObject AddHadleyDot() {
-        var hadley_dot_object = (GameObject)GameObject.Instantiate(prefab_hadleyDot);
+        var hadley_dot_object = GameObject.Instantiate(prefab_hadleyDot);
         hadley_dot_object.transform.Find("Full").gameObject.SetActive(false);
         hadley_dot_object.transform.SetParent(hadley_dots_container.transform);
         hadley_dot_object.transform.localScale = new Vector3(1,1,1);
@@ -186,9 +186,8 @@ public class SocialShareScreen : UISceneBase {
         var size = bottomRight - topLeft;
         Rect screenRect = new Rect(topLeft.x, topLeft.y, size.x, size.y);
 
-        Rect rectToUse = screenRect;
-        var tex = new Texture2D((int)rectToUse.width, (int)rectToUse.height, TextureFormat.RGB24, false);
-        tex.ReadPixels(rectToUse, 0, 0);
+        var tex = new Texture2D((int)screenRect.width, (int)screenRect.height, TextureFormat.RGB24, false);
+        tex.ReadPixels(screenRect, 0, 0);
         tex.Apply();
 
         var screenshot = tex.EncodeToPNG();
@@ -318,8 +317,8 @@ public class SocialShareScreen : UISceneBase {
         }
     }
 
-    private void SetDisplayedItem(int item) {
-        currently_displayed_item = item;
+    private void SetDisplayedItem(int index) {
+        currently_displayed_item = index;
         foreach(var entry in social_share_items) {
             entry.container_object.SetActive(false);
             entry.hadley_dot.SetActive(false);
@@ -352,17 +351,17 @@ public class SocialShareScreen : UISceneBase {
                 }
                 achievement_name_title.OnLocalize();
 
-                var achievement_name_description = option_achievement_object.transform.Find("RightBox/AchievementDescription").gameObject.GetComponent<UILocalise>();
+                var achievement_description = option_achievement_object.transform.Find("RightBox/AchievementDescription").gameObject.GetComponent<UILocalise>();
                 if (new_item_to_set.data.achievement_data.type == AchievementsManager.AchievementType.DictionaryCompletion) {
-                    achievement_name_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, (new_item_to_set.data.achievement_data.integer_data / 100.0f));
+                    achievement_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, (new_item_to_set.data.achievement_data.integer_data / 100.0f));
                 } else if (new_item_to_set.data.achievement_data.type == AchievementsManager.AchievementType.AverageScore) {
-                    achievement_name_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data, 5);
+                    achievement_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data, 5);
                 } else if (new_item_to_set.data.achievement_data.type == AchievementsManager.AchievementType.WordCompletion) {
-                    achievement_name_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data, new_item_to_set.data.achievement_data.string_data);
+                    achievement_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data, new_item_to_set.data.achievement_data.string_data);
                 } else {
-                    achievement_name_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data);
+                    achievement_description.SetKeyWithArgs(new_item_to_set.data.achievement_data.complete_string_id, new_item_to_set.data.achievement_data.integer_data);
                 }
-                achievement_name_description.OnLocalize();
+                achievement_description.OnLocalize();
 
                 //Update Stars
                 var star1 = option_achievement_object.transform.Find("RightBox/stars/star1").gameObject;
@@ -406,27 +405,27 @@ public class SocialShareScreen : UISceneBase {
                 option_secret_achievement.SetActive(true);
 
                 //Update content
-                var achievement_name_title2 = option_secret_achievement.transform.Find("RightBox/AchievementName").gameObject.GetComponent<UILocalise>();
-                achievement_name_title2.Key = new_item_to_set.data.achievement_data.name_string_id;
-                achievement_name_title2.OnLocalize();
+                var secret_name_title = option_secret_achievement.transform.Find("RightBox/AchievementName").gameObject.GetComponent<UILocalise>();
+                secret_name_title.Key = new_item_to_set.data.achievement_data.name_string_id;
+                secret_name_title.OnLocalize();
 
-                var achievement_name_description2 = option_secret_achievement.transform.Find("RightBox/AchievementDescription").gameObject.GetComponent<UILocalise>();
-                achievement_name_description2.SetKey(new_item_to_set.data.achievement_data.complete_string_id);
-                    achievement_name_description2.OnLocalize();
+                var secret_description = option_secret_achievement.transform.Find("RightBox/AchievementDescription").gameObject.GetComponent<UILocalise>();
+                secret_description.SetKey(new_item_to_set.data.achievement_data.complete_string_id);
+                    secret_description.OnLocalize();
 
-                var ach_en2 = option_secret_achievement.transform.Find("LeftBox/English").gameObject;
-                var ach_ii2 = option_secret_achievement.transform.Find("LeftBox/International").gameObject;
+                var secret_en = option_secret_achievement.transform.Find("LeftBox/English").gameObject;
+                var secret_ii = option_secret_achievement.transform.Find("LeftBox/International").gameObject;
 
-                bool is_english2 = (Application.systemLanguage == SystemLanguage.English);
+                bool secret_is_english = (Application.systemLanguage == SystemLanguage.English);
                 if (Database.Instance.GetData<StringTableData>().GetLanguageOverrideActive()) {
-                    is_english2 = Database.Instance.GetData<StringTableData>().GetCurrentLanguage() == "english";
+                    secret_is_english = Database.Instance.GetData<StringTableData>().GetCurrentLanguage() == "english";
                 }
-                if (is_english2) {
-                    ach_en2.SetActive(true);
-                    ach_ii2.SetActive(false);
+                if (secret_is_english) {
+                    secret_en.SetActive(true);
+                    secret_ii.SetActive(false);
                 } else {
-                    ach_en2.SetActive(false);
-                    ach_ii2.SetActive(true);
+                    secret_en.SetActive(false);
+                    secret_ii.SetActive(true);
                 }
                 break;
         }

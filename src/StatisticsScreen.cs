@@ -180,7 +180,7 @@ public class StatisticsScreen : UISceneBase
 			int lockedWords;
 			dm.GetOverallStats(out unlockedWords, out lockedWords);
 			int totalNumberOfWords = unlockedWords + lockedWords;
-			float percentage = (float) unlockedWords / (float) totalNumberOfWords;
+			float percentage = (float) unlockedWords / totalNumberOfWords;
 
 			AddSimpleEntry("ID_STATS_UNIQUE_WORDS_MADE", FormatQuantity(unlockedWords));
 			
@@ -192,15 +192,15 @@ public class StatisticsScreen : UISceneBase
 		
 		case StatsFilter.Watch:
 		{
-			WatchStatsTracker overallStats = Singleton<WatchStatsTracker>.Instance;
+			WatchStatsTracker watchStats = Singleton<WatchStatsTracker>.Instance;
 					
-			AddSimpleEntry("ID_LEADERBOARD_NAME", FormatQuantity(overallStats.StatHighScore));
-			AddSimpleEntry("ID_STATS_GAMES_PLAYED", FormatQuantity(overallStats.StatGameCount));
-			AddSimpleEntry("ID_STATS_TOTAL_PLAY_TIME", FormatTime(overallStats.StatPlayTime));
-			AddSimpleEntry("ID_STATS_TOTAL_WORDS_MADE", FormatQuantity(overallStats.StatTotalWordsMadeCount));
-			AddSimpleEntry("ID_STATS_HIGHEST_SPEED_BONUS", FormatQuantity(overallStats.StatBestSpeedBonusCombo));
-			AddSimpleEntry("ID_STATS_AVERAGE_SCORE", overallStats.StatAverageScore.ToString("0.##"));
-			AddSimpleEntry("ID_STATS_AVERAGE_SCORE_5_GAMES", overallStats.GetRollingAverageScore().ToString("0.##"));
+			AddSimpleEntry("ID_LEADERBOARD_NAME", FormatQuantity(watchStats.StatHighScore));
+			AddSimpleEntry("ID_STATS_GAMES_PLAYED", FormatQuantity(watchStats.StatGameCount));
+			AddSimpleEntry("ID_STATS_TOTAL_PLAY_TIME", FormatTime(watchStats.StatPlayTime));
+			AddSimpleEntry("ID_STATS_TOTAL_WORDS_MADE", FormatQuantity(watchStats.StatTotalWordsMadeCount));
+			AddSimpleEntry("ID_STATS_HIGHEST_SPEED_BONUS", FormatQuantity(watchStats.StatBestSpeedBonusCombo));
+			AddSimpleEntry("ID_STATS_AVERAGE_SCORE", watchStats.StatAverageScore.ToString("0.##"));
+			AddSimpleEntry("ID_STATS_AVERAGE_SCORE_5_GAMES", watchStats.GetRollingAverageScore().ToString("0.##"));
 		}
 		break;
 						
@@ -235,7 +235,7 @@ public class StatisticsScreen : UISceneBase
 	
 	void AddSimpleEntry(string label, string value)
 	{
-		GameObject simpleStat = Instantiate(prefab_simpleStat) as GameObject;
+		GameObject simpleStat = Instantiate(prefab_simpleStat);
 
 		UILocalise Label = simpleStat.transform.Find("Label").gameObject.GetComponent<UILocalise>();
 		Label.SetKey(label);
@@ -249,7 +249,7 @@ public class StatisticsScreen : UISceneBase
 	
 	void AddListEntry(string label, List<string> values)
 	{
-		GameObject listStat = Instantiate(prefab_listStat) as GameObject;
+		GameObject listStat = Instantiate(prefab_listStat);
 		
 		UILocalise Label = listStat.transform.Find("LabelHolder/Label").gameObject.GetComponent<UILocalise>();
 		Label.SetKey(label);
@@ -257,7 +257,7 @@ public class StatisticsScreen : UISceneBase
 		GameObject valueLine0 = listStat.transform.Find("ValueLine0").gameObject;
 
 		// Unpack stats into lines of four values
-		int numLines = (int) Mathf.Ceil((float)values.Count / 4.0f);
+		int numLines = (int) Mathf.Ceil(values.Count / 4.0f);
 		List<GameObject> valueLines = new List<GameObject>();
 		for(int line = 0; line < numLines; ++line)
 		{
@@ -303,11 +303,11 @@ public class StatisticsScreen : UISceneBase
 
 	void AddDictionaryEntry(DictionaryManager.DictionaryEntry dictionary_entry)
 	{
-		GameObject dictionaryStat = Instantiate(prefab_dictionaryStat) as GameObject;
+		GameObject dictionaryStat = Instantiate(prefab_dictionaryStat);
 		GameObject valueLine0 = dictionaryStat.transform.Find("ValueLine0").gameObject;
 
 		// Unpack stats into lines of six values, the first value being the container letters.
-		int numLines = (int)Mathf.Ceil(((float)dictionary_entry.words.Count / 6.0f));
+		int numLines = (int)Mathf.Ceil((dictionary_entry.words.Count / 6.0f));
 		List<GameObject> valueLines = new List<GameObject>();
 		for (int line = 0; line < numLines; ++line)
 		{

@@ -101,7 +101,7 @@ public class UpsellManager : Singleton<UpsellManager>
 			return false;
 		}
 
-		if( (int)Storage.KeyValueStorage.GetValue( "RateGameRated", (Storage.Value)0 ) == 1 )
+		if( (int)Storage.KeyValueStorage.GetValue( "RateGameRated", 0 ) == 1 )
 		{
 			return false;
 		}
@@ -111,7 +111,7 @@ public class UpsellManager : Singleton<UpsellManager>
 			return false;
 		}
 
-		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastRateGameTime", (Storage.Value)0.0f ));
+		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastRateGameTime", 0.0f ));
 		if( last_time == 0.0f )
 		{
 			if( Singleton<OverallStatsTracker>.Instance.StatPlayTime < Singleton<RemoteConfigSettings>.Instance.PlayTimeBeforeRateGameUpsell )
@@ -130,7 +130,7 @@ public class UpsellManager : Singleton<UpsellManager>
 
 	public void SetGameRated()
 	{
-		Storage.KeyValueStorage.SetValue( "RateGameRated", (Storage.Value)1 );
+		Storage.KeyValueStorage.SetValue( "RateGameRated", 1 );
 	}
 
 	public void SetRateGameLater()
@@ -160,7 +160,7 @@ public class UpsellManager : Singleton<UpsellManager>
 			return false;
 		}
 
-		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastDisableAdsUpsellTime", (Storage.Value)0.0f ));
+		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastDisableAdsUpsellTime", 0.0f ));
 		if( last_time == 0.0f )
 		{
 			if( Singleton<OverallStatsTracker>.Instance.StatPlayTime < Singleton<RemoteConfigSettings>.Instance.PlayTimeBeforeDisableAdsUpsell )
@@ -219,7 +219,7 @@ public class UpsellManager : Singleton<UpsellManager>
 			return false;
 		}
 
-		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastFacebookConnectUpsellTime", (Storage.Value)0.0f ));
+		float last_time = (float)(Storage.KeyValueStorage.GetValue( "LastFacebookConnectUpsellTime", 0.0f ));
 		if( last_time == 0.0f )
 		{
 			if( Singleton<OverallStatsTracker>.Instance.StatPlayTime < Singleton<RemoteConfigSettings>.Instance.PlayTimeBeforeFacebookConnectUpsell )
