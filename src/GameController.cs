@@ -547,7 +547,7 @@ public class GameController : Singleton<GameController>
             difficulty_text.text = "" + current_entry.difficulty;
 
             Text time_text = debug_node.transform.Find("MaxTime/Value").gameObject.GetComponent<Text>();
-            time_text.text = "" + ((float)(max_time_remaining / time_decay_scale));
+            time_text.text = "" + (max_time_remaining / time_decay_scale);
         }
 
         if (words_spelled > MusicIntensityWordThreshold_High)

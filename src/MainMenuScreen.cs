@@ -25,7 +25,7 @@ public class MainMenuScreen : UISceneBase
 	GameObject leaderboard_container;
 	public GameObject leaderboard_entry_prefab;
 	public GameObject leaderboard_upsell_prefab;
-	bool first_entry = true;
+	bool is_first_screen_entry = true;
 	LeaderboardUIEntry leaderboard_first_entry;
 	float leaderboard_panel_target_pos;
 
@@ -58,8 +58,8 @@ public class MainMenuScreen : UISceneBase
 
 		if(update_leaderboard_panel_on_active && leaderboard_panel.activeSelf)
 		{
-			GameObject leaderboard_objs = transform.Find("TopPanel/Online/Leaderboard/ScrollRect").gameObject;
-			leaderboard_objs.GetComponent<ScrollRect>().verticalNormalizedPosition = leaderboard_panel_target_pos;
+			GameObject scroll_rect_object = transform.Find("TopPanel/Online/Leaderboard/ScrollRect").gameObject;
+			scroll_rect_object.GetComponent<ScrollRect>().verticalNormalizedPosition = leaderboard_panel_target_pos;
 			update_leaderboard_panel_on_active = false;
 		}
 	}
@@ -86,7 +86,7 @@ public class MainMenuScreen : UISceneBase
 
 		top_panel_animator = transform.Find("TopPanel").GetComponent<Animator>();
 
-		first_entry = false;
+		is_first_screen_entry = false;
 		menu_up = false;
 	}
 
@@ -109,7 +109,7 @@ public class MainMenuScreen : UISceneBase
 		Log.Debug("OnScreenEntry - main menu");
 		
 
-		if (first_entry)
+		if (is_first_screen_entry)
 		{
 			OnFirstScreenEntry();
 		}
@@ -133,7 +133,7 @@ public class MainMenuScreen : UISceneBase
 			{
 				ShowConnectUpsellPanel();
 			}
-			else if (LeaderboardManager.Instance.GetLeaderboardEntryCount(ELeaderboard.Normal) >= 1)
+			else if (LeaderboardManager.Instance.GetLeaderboardEntryCount(ELeaderboard.Normal) >= MinimumNumberOfLeaderboardUsers)
 			{
 				ShowLeaderboardPanel();
 			}
@@ -232,8 +232,8 @@ public class MainMenuScreen : UISceneBase
 
 	public void OnButtonPress_InviteFriends()
 	{
-		UserService us = CoreObjectManager.ServiceManager.GetService<UserService>();
-		User user = us.CurrentUser;
+		UserService user_service = CoreObjectManager.ServiceManager.GetService<UserService>();
+		User user = user_service.CurrentUser;
 		if(user.PrimaryAuthService.Type == "facebook")
 		{
 			if(!FacebookManager.Instance.IsLoggedIn)
@@ -252,8 +252,8 @@ public class MainMenuScreen : UISceneBase
 		if(loginRequest == null || (loginRequest.IsComplete && loginRequest.IsErrored == false))
 		{
 			var stringTableData = Database.Instance.GetData<StringTableData>();
-			var config = new FacebookAppRequestConfig(stringTableData.Translate("ID_FACEBOOK_INVITE_MESSAGE_TEXT"),
-				null, null, null, null, string.Empty, stringTableData.Translate("ID_FACEBOOK_INVITE_DIALOG_TITLE"));
+			var config = new FacebookAppRequestConfig(stringTableData.Translate(FacebookInviteMessageText),
+				null, null, null, null, string.Empty, stringTableData.Translate(FacebookInviteMessageTitle));
 			FacebookManager.Instance.AppRequest(config);
 		}
 	}
@@ -394,8 +394,8 @@ public class MainMenuScreen : UISceneBase
 		// Need a minimum of 5 entries in the leaderboard
 		if(leaderboard_result.Scores.Count < 5)
 		{
-			int num = 5 - leaderboard_result.Scores.Count;
-			for(int i = 0; i < num; ++i)
+			int num_empty_entries = 5 - leaderboard_result.Scores.Count;
+			for(int i = 0; i < num_empty_entries; ++i)
 			{
 				GameObject leaderboard_entry = GameObject.Instantiate(leaderboard_entry_prefab);
 				leaderboard_entry.transform.SetParent(leaderboard_container.transform);
@@ -432,7 +432,7 @@ public class MainMenuScreen : UISceneBase
 			}
 			else
 			{
-				leaderboard_panel_target_pos = 1.0f - ((float)(player_index - first_entry - 1) / (float)(num_displayed_items - 3));
+				leaderboard_panel_target_pos = 1.0f - ((float)(player_index - first_entry - 1) / (num_displayed_items - 3));
 			}
 		}
 
@@ -488,7 +488,7 @@ public class MainMenuScreen : UISceneBase
 		{
 			UpdateHighScoreDisplay();
 
-			if (LeaderboardManager.Instance.GetLeaderboardEntryCount(ELeaderboard.Normal) >= 1)
+			if (LeaderboardManager.Instance.GetLeaderboardEntryCount(ELeaderboard.Normal) >= MinimumNumberOfLeaderboardUsers)
 			{
 				//There are entries to display - download valid profile images
 				ProfileImageManager.Instance.RequestLeaderboardImages(leaderboard);

@@ -295,8 +295,8 @@ public class UIController : Singleton<UIController>
 	{
 		if ( transform.Find ( "Menu/Game" ) != null )
 		{
-			GameObject o = transform.Find ( "Menu/Game" ).gameObject;
-			Destroy( o );
+			GameObject oldGameScreen = transform.Find ( "Menu/Game" ).gameObject;
+			Destroy( oldGameScreen );
 		}
 
 		GameObject screenNode = Instantiate( Resources.Load ( "Prefabs/Game" ) ) as GameObject;
@@ -305,10 +305,10 @@ public class UIController : Singleton<UIController>
 		screenLayout.SetParent( transform.Find( "Menu" ) );
 		screenLayout.SetSiblingIndex( 1 );
 		
-		GameObject shieldNode = transform.Find( "Menu/MainMenu" ).gameObject;
-		RectTransform shieldLayout = shieldNode.GetComponent<RectTransform>();
-		screenLayout.offsetMin = shieldLayout.offsetMin;
-		screenLayout.offsetMax = shieldLayout.offsetMax;
+		GameObject mainMenuNode = transform.Find( "Menu/MainMenu" ).gameObject;
+		RectTransform mainMenuLayout = mainMenuNode.GetComponent<RectTransform>();
+		screenLayout.offsetMin = mainMenuLayout.offsetMin;
+		screenLayout.offsetMax = mainMenuLayout.offsetMax;
 		screenLayout.localScale = Vector3.one;
 		
 		screenNode.SetActive( true );
@@ -336,8 +336,8 @@ public class UIController : Singleton<UIController>
 	{
 		if ( transform.Find ( "Menu/GameOver" ) != null )
 		{
-			GameObject o = transform.Find ( "Menu/GameOver" ).gameObject;
-			Destroy( o );
+			GameObject oldGameOverScreen = transform.Find ( "Menu/GameOver" ).gameObject;
+			Destroy( oldGameOverScreen );
 		}
 		
 		GameObject screenNode = Instantiate( Resources.Load ( "Prefabs/GameOver" ) ) as GameObject;
@@ -346,10 +346,10 @@ public class UIController : Singleton<UIController>
 		screenLayout.SetParent( transform.Find( "Menu" ) );
 		screenLayout.SetSiblingIndex( 2 );
 		
-		GameObject shieldNode = transform.Find( "Menu/MainMenu" ).gameObject;
-		RectTransform shieldLayout = shieldNode.GetComponent<RectTransform>();
-		screenLayout.offsetMin = shieldLayout.offsetMin;
-		screenLayout.offsetMax = shieldLayout.offsetMax;
+		GameObject mainMenuNode = transform.Find( "Menu/MainMenu" ).gameObject;
+		RectTransform mainMenuLayout = mainMenuNode.GetComponent<RectTransform>();
+		screenLayout.offsetMin = mainMenuLayout.offsetMin;
+		screenLayout.offsetMax = mainMenuLayout.offsetMax;
 		screenLayout.localScale = Vector3.one;
 		
 		screenNode.SetActive( true );
@@ -404,8 +404,8 @@ public class UIController : Singleton<UIController>
 			
 			RemoteConfigSettings.Instance.Reload();
 			
-			RemoteConfigService rcs = CoreObjectManager.ServiceManager.GetService<RemoteConfigService>();
-			while (!rcs.ConfigLoadedFromServer && Time.realtimeSinceStartup - startTime < m_maxWaitForPCubedRemoteConfig)
+			RemoteConfigService remoteConfigService = CoreObjectManager.ServiceManager.GetService<RemoteConfigService>();
+			while (!remoteConfigService.ConfigLoadedFromServer && Time.realtimeSinceStartup - startTime < m_maxWaitForPCubedRemoteConfig)
 			{
 				yield return false;
 			}
@@ -449,8 +449,8 @@ public class UIController : Singleton<UIController>
 
 	public void UpdateLOCDebugMode()
 	{
-		GameObject text = transform.Find ( "Menu/LOCDebug/CurrentLanguage" ).gameObject;
-		text.GetComponent<Text>().text = Data.Database.Instance.GetData<Data.StringTableData>().GetCurrentLanguage();
+		GameObject currentLanguageObject = transform.Find ( "Menu/LOCDebug/CurrentLanguage" ).gameObject;
+		currentLanguageObject.GetComponent<Text>().text = Data.Database.Instance.GetData<Data.StringTableData>().GetCurrentLanguage();
 	}
 
 	public void OnButtonPress_PreviousLanguage()
